@@ -1,0 +1,130 @@
+using Blazored.LocalStorage;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.Logging;
+using Quran.Application.Shared.Common.Interfaces;
+using Quran.Application.Shared.Common.ModelsDTO;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace quranRCL.Shared.AudioPlayer
+{
+    /// <summary>
+    /// Caches reciters, reciter data and per-part audio timings in memory for the lifetime of the
+    /// instance; nothing is ever evicted.
+    /// </summary>
+    public class AudioPlayerManager : quranRCL.Shared.Commun.Interfaces.IAudioPlayerManager
+    {
+        private ILocalStorageService localStorage;
+        private List<IAudioFileDataDTO> AudioFileDataList;
+        private List<IRecitorDTO> RecitorsList;
+        private Dictionary<int, IRecitorDataDTO> RecitorsDataList = new Dictionary<int, IRecitorDataDTO>();
+        private Dictionary<string, IAudioFileDataDTO> PartsAudioDataList = new Dictionary<string, IAudioFileDataDTO>();
+        private IQuranDALService quranDALService;
+        private readonly ILogger<AudioPlayerManager> logger;
+
+        public AudioPlayerManager(ILocalStorageService localStorage, IQuranDALService quranDALService, ILogger<AudioPlayerManager> logger)
+        {
+            this.logger = logger;
+            this.quranDALService = quranDALService;
+            this.localStorage = localStorage;
+        }
+
+        public async Task<List<IRecitorDTO>> GetRecitorsList()
+        {
+            if (RecitorsList == null)
+            {
+                RecitorsList = await quranDALService.GetRecitorsList();
+            }
+            logger.LogInformation($"GetRecitorsList recitors count {RecitorsList.Count}.");
+            return RecitorsList;
+        }
+
+        public async Task<IRecitorDataDTO> GetRecitorData(int idRecitor)
+        {
+            // Fetched once per reciter; the entry is later read by getFileIndexForAyaById, which
+            // needs it loaded first.
+            if (! RecitorsDataList.ContainsKey(idRecitor))
+            {
+                logger.LogInformation($"GetRecitorData for idrecitor: {idRecitor} started.");
+                IRecitorDataDTO recitorData = await quranDALService.GetRecitorData(idRecitor);
+                RecitorsDataList.Add(idRecitor,recitorData);
+                logger.LogInformation($"GetRecitorData for idrecitor: {idRecitor} finished.");
+            }
+            return RecitorsDataList[idRecitor];
+        }
+
+        public async Task<IAyaAudioDTO> GetAyaAudioDataByAyaID(int mushafId, int recitorId, int ayaId)
+        {
+            return await getAyaAudioDTO(mushafId, recitorId, ayaId);
+        }
+
+        public async Task<IAyaAudioDTO> GetAyaAudioDataByIndex(int mushafId, int recitorId, int index)
+        {
+            // Takes the first timing of the first cached part for the reciter; index and mushafId
+            // are not used, and with no cached part this throws.
+            var x = PartsAudioDataList.Where(x => x.Value.RecitorId == recitorId).FirstOrDefault().Value.AyaAudioDTOList[0];
+            return x;
+        }
+
+        public async Task<IAyaAudioDTO> GetAudioFileDataByPartNumAndRecitor(int mushafId, int recitorId,int ayaId, int partNum)
+        {
+            logger.LogInformation($"GetAudioFileDataByPartNumAndRecitor for idrecitor: {recitorId} ayaId {ayaId} partNum {partNum} started PartsAudioDataList count {PartsAudioDataList.Count}.");
+            // Parts are keyed as "recitorId_partNum", e.g. reciter 7 part 5 gives "7_5".
+            if (!PartsAudioDataList.ContainsKey(recitorId.ToString() + '_' + partNum))
+            {
+                logger.LogInformation($"GetRecitorData for recitorId: {recitorId} and partnum:{partNum} started.");
+                IAudioFileDataDTO audioData = await quranDALService.GetAudioFileDataByPartNumAndRecitor(mushafId, recitorId, partNum);
+                PartsAudioDataList.Add(recitorId.ToString()+'_'+partNum, audioData);
+                logger.LogInformation($"GetAudioFileDataByPartNumAndRecitor for idrecitor: {recitorId} ayaId {ayaId} partNum {partNum} finished PartsAudioDataList count {PartsAudioDataList.Count}.");
+            }
+            
+            // Returns null when the part holds no timing for ayaId.
+            return PartsAudioDataList[recitorId.ToString() + '_' + partNum].AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault();
+        }
+
+        public async Task<(int start, int end, int ayaId)> GetNextAyaData(int mushafId, int recitorId, int ayaId)
+        {
+            ++ayaId;
+            var audioFile = await getAyaAudioDTO(mushafId, recitorId, ayaId);
+            // Past the last verse the lookup returns null, so playback wraps to verse 1.
+            if (audioFile == null)
+            {
+                audioFile = await getAyaAudioDTO(mushafId, recitorId, 1);
+            }
+            // Times are truncated to whole units by the int casts.
+            return ( (int)audioFile.TimeStart,(int)audioFile.TimeEnd, audioFile.AyaTxtId);
+        }
+
+        public async Task<IAyaAudioDTO> getAyaAudioDTO(int mushafId, int recitorId, int ayaId)
+        {
+            int selectedindex = getFileIndexForAyaById(recitorId, ayaId);
+            // First tries any cached part of this reciter that already holds the verse, avoiding a
+            // fetch.
+            var z = PartsAudioDataList.Where(x =>  x.Value.RecitorId == recitorId && x.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId ).FirstOrDefault() != null).FirstOrDefault();
+            if ( z.Key == null)
+            {
+                // Part number is derived from the file index: index 0 gives part 1, index 2 gives
+                // part 9.
+                await GetAudioFileDataByPartNumAndRecitor(mushafId, recitorId, ayaId, ( selectedindex * 4) + 1 );
+                // This second search does not filter by reciter, so a cached part of another
+                // reciter holding the verse can match.
+                z = PartsAudioDataList.Where(x => x.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault() != null).FirstOrDefault();
+            }
+            if (z.Key == null) return null;
+            return z.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault();
+        }
+
+        private int getFileIndexForAyaById(int recitorId, int ayaId)
+        {
+            // Picks the last audio file whose first verse is at or before ayaId; needs
+            // GetRecitorData for this reciter beforehand, and Max throws when no file qualifies.
+            var selectedindex = RecitorsDataList[recitorId].AudioFileDTOList
+                .Select((z, index) => new { aya = z, index }).
+                Where(z => z.aya.AyaTxtId <= ayaId).Max(r => r.index);
+            logger.LogInformation($"getFileIndexForAyaById ayaId={ayaId} selectedindex={selectedindex}");
+            return selectedindex;
+        }
+    }
+}

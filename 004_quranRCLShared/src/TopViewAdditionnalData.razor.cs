@@ -1,0 +1,9 @@
+using Models = quranRCL.Shared.Models;
+using Microsoft.AspNetCore.Components;
+
+namespace quranRCL.Shared;
+
+public partial class TopViewAdditionnalData : ComponentBase
+{
+
+}
