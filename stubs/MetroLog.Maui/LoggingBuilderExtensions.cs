@@ -1,0 +1,29 @@
+// Stand-in for MetroLog.MicrosoftExtensions' ILoggingBuilder extensions (AddInMemoryLogger, AddStreamingFileLogger).
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+
+namespace MetroLog.MicrosoftExtensions
+{
+    public static class LoggingBuilderExtensions
+    {
+        public static ILoggingBuilder AddInMemoryLogger(this ILoggingBuilder builder, Action<InMemoryLoggerOptions> configure)
+        {
+            var options = new InMemoryLoggerOptions();
+            configure(options);
+            var provider = new InMemoryLoggerProvider(options);
+            builder.Services.AddSingleton(provider);
+            builder.AddProvider(provider);
+            builder.AddFilter<InMemoryLoggerProvider>(null, options.MinLevel);
+            return builder;
+        }
+
+        public static ILoggingBuilder AddStreamingFileLogger(this ILoggingBuilder builder, Action<StreamingFileLoggerOptions> configure)
+        {
+            var options = new StreamingFileLoggerOptions();
+            configure(options);
+            builder.Services.AddSingleton<ILoggerProvider>(_ => new StreamingFileLoggerProvider(options));
+            builder.AddFilter<StreamingFileLoggerProvider>(null, options.MinLevel);
+            return builder;
+        }
+    }
+}
