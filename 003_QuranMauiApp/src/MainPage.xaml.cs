@@ -6,10 +6,8 @@ using QuranMauiApp.Shared.AudioPlayer;
 using System.Timers;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Maui.Core.Primitives;
-using Microsoft.Toolkit.Mvvm.Messaging;
-using CommunityToolkit.Maui.Alerts;
+using CommunityToolkit.Mvvm.Messaging;
 using Timer = System.Timers.Timer;
-using CommunityToolkit.Maui.Storage;
 using quranRCL;
 namespace QuranMauiApp
 {
@@ -17,7 +15,7 @@ namespace QuranMauiApp
     {
         /// <summary>
         /// Set only once a verse-start event has been sent; until then MediaEnded is ignored, so an
-        /// early end from loading or seeking is not reported as PlayEnd.
+        /// early end from loading or seeking is not reported as OnMediaEnded.
         /// </summary>
         bool mediaInitialized = false;
 
@@ -41,7 +39,7 @@ namespace QuranMauiApp
         AudioAction nextAyaAudioAction;
         /// <summary>
         /// After the first state change this is always "State", so the "Playing" test in the Paused
-        /// case never matches and any pause after the first state change reports PlayResume.
+        /// case never matches and any pause after the first state change reports OnPause.
         /// </summary>
         string lastState = String.Empty;
         string mediaStatus = String.Empty;
@@ -172,7 +170,7 @@ namespace QuranMauiApp
 
         void mediaElement_StateChanged(System.Object sender, CommunityToolkit.Maui.Core.Primitives.MediaStateChangedEventArgs e)
         {
-            MediaEvent mediaEvent = MediaEvent.None;
+            MediaEvent mediaEvent = MediaEvent.NoEvent;
             // Every branch, including None, still sends an AudioEvent below, so the interface
             // hears about each state change.
             switch (mediaElement.CurrentState)
@@ -180,12 +178,12 @@ namespace QuranMauiApp
                 case MediaElementState.Paused:
                     if (lastState == "Playing" || lastState == "State")
                     {
-                        mediaEvent = MediaEvent.PlayResume;
+                        mediaEvent = MediaEvent.OnPause;
                         audioPlayAyaStartTimer.Stop();
                     }
                     break;
                 case MediaElementState.Playing:
-                    mediaEvent = MediaEvent.PlayStart;
+                    mediaEvent = MediaEvent.OnPlay;
                     // Playing restarts verse-start polling, which the pause, stop and failure
                     // branches stop.
                     audioPlayAyaStartTimer.Start();
@@ -193,16 +191,16 @@ namespace QuranMauiApp
                 case MediaElementState.Stopped:
                     if (lastState != String.Empty)
                     {
-                        mediaEvent = MediaEvent.PlayStop;
+                        mediaEvent = MediaEvent.OnStop;
                         audioPlayAyaStartTimer.Stop();
                     }
                     break;
                 case MediaElementState.Failed:
-                    mediaEvent = MediaEvent.UnknownError;
+                    mediaEvent = MediaEvent.OnMediaFailed;
                     audioPlayAyaStartTimer.Stop();
                     break;
                 case MediaElementState.Buffering:
-                    mediaEvent = MediaEvent.Opening;
+                    mediaEvent = MediaEvent.OnBuffering;
                     break;
             }
             OnPropertyChanged(nameof(State));
@@ -240,7 +238,7 @@ namespace QuranMauiApp
                 AudioEvent audioEvent = new AudioEvent();
                 audioEvent.AyaId = nextAyaAudioAction.AyaId;
                 audioEvent.Index = currentIndex;
-                audioEvent.Event = MediaEvent.EventAyaStarted;
+                audioEvent.Event = MediaEvent.OnAyaStart;
                 audioEvent.Position = mediaElement.Position;
                 WeakReferenceMessenger.Default.Send(audioEvent);
                 sentStartedAyaId = nextAyaAudioAction.AyaId;
@@ -261,7 +259,7 @@ namespace QuranMauiApp
                 audioPlayAyaEndTimer.Stop();
                 AudioEvent audioEvent = new AudioEvent();
                 audioEvent.Index = currentIndex;
-                audioEvent.Event = MediaEvent.EventAyaEnded;
+                audioEvent.Event = MediaEvent.OnAyaEnd;
                 audioEvent.Position = mediaElement.Position;
                 WeakReferenceMessenger.Default.Send(audioEvent);
             }
@@ -272,7 +270,7 @@ namespace QuranMauiApp
             MediaStatus = "Media Failed";
             AudioEvent audioEvent = new AudioEvent();
             audioEvent.Index = currentIndex;
-            audioEvent.Event = MediaEvent.UnknownError;
+            audioEvent.Event = MediaEvent.OnMediaFailed;
             audioEvent.Position = mediaElement.Position;
             WeakReferenceMessenger.Default.Send(audioEvent);
         }
@@ -288,7 +286,7 @@ namespace QuranMauiApp
             MediaStatus = "Media Ended";
             AudioEvent audioEvent = new AudioEvent();
             audioEvent.Index = currentIndex;
-            audioEvent.Event = MediaEvent.PlayEnd;
+            audioEvent.Event = MediaEvent.OnMediaEnded;
             audioEvent.Position = mediaElement.Position;
             WeakReferenceMessenger.Default.Send(audioEvent);
         }
@@ -302,7 +300,7 @@ namespace QuranMauiApp
             MediaStatus = "Media Opened";
             AudioEvent audioEvent = new AudioEvent();
             audioEvent.Index = currentIndex;
-            audioEvent.Event = MediaEvent.MediaOpened;
+            audioEvent.Event = MediaEvent.OnMediaOpened;
             audioEvent.Position = mediaElement.Position;
             WeakReferenceMessenger.Default.Send(audioEvent);
             if (seekToRequest)
@@ -406,6 +404,9 @@ namespace QuranMauiApp
                             break;
                         case "Stop":
                             mediaElement.Stop();
+                            break;
+                        case "Volume":
+                            Volume = e.Volume;
                             break;
                         // Supplies the range of the following verse and restarts start polling for
                         // it.

@@ -2,8 +2,14 @@ using Microsoft.Extensions.Configuration;
 using CommunityToolkit.Maui;
 using MetroLog.MicrosoftExtensions;
 using MetroLog;
-using Quran.Domain.Interfaces;
-using Quran.Domain.Services;
+using Blazored.LocalStorage;
+using Quran.Application.Shared.Common.Interfaces;
+using quranRCL.Shared.AudioPlayer;
+using quranRCL.Shared.Commun.Interfaces;
+using quranRCL.Shared.Managers;
+using QuranMauiApp.Commun.Classes;
+using QuranMauiApp.Data;
+using QuranMauiApp.Services;
 using quranRCL.Shared;
 using QuranMauiApp.Shared;
 using QuranMauiApp.Shared.AudioPlayer;
@@ -30,11 +36,19 @@ public static class MauiProgram
         builder.Services.AddMauiBlazorWebView();
         builder.Services.AddMudServices();
 
-        builder.Services.AddSingleton<ISettingsService, QuranMauiApp.Shared.Services.SettingsService>();
-        builder.Services.AddSingleton<ISettingsSerialService, SettingsSerialService>();
-        builder.Services.AddSingleton<ISearchService, SearchService>();
-        builder.Services.AddSingleton<IDataContextService, NoneService>();
-        builder.Services.AddSingleton<IAlertService, AlertService>();
+        builder.Configuration.AddJsonStream(typeof(App).Assembly.GetManifestResourceStream("QuranMauiApp.appsettings.json"));
+        builder.Services.AddBlazoredLocalStorage();
+        builder.Services.AddSingleton<AppSettings>();
+        builder.Services.AddSingleton<DbManager>();
+        builder.Services.AddSingleton<IQuranDALService, QuranDALService>();
+        builder.Services.AddSingleton<IDownloadManager, QuranMauiApp.Shared.DownloadManager.DownloadManager>();
+        builder.Services.AddSingleton<IVersionCheckService, VersionCheckService>();
+        // One instance per BlazorWebView page: its components share these through the page's scope.
+        builder.Services.AddScoped<IUsersSettingsManager, UsersSettingsManager>();
+        builder.Services.AddScoped<IMarkManager, MarksManager>();
+        builder.Services.AddScoped<IUIEventsHandler, UIEventsHandler>();
+        builder.Services.AddScoped<IAudioPlayerUIEventsHandler, AudioPlayerUIEventsHandler>();
+        builder.Services.AddScoped<IAudioPlayerManager, AudioPlayerManager>();
 #if DEBUG
         builder.Services.AddBlazorWebViewDeveloperTools();
 #endif

@@ -15,8 +15,8 @@ namespace QuranMauiApp.Models
         [Required]
         public string ContentTxt { get; set; }
         /// <summary>
-        /// For part markers this holds the global part number, which is decrypted in some queries
-        /// and parsed as is in others.
+        /// For part markers this holds the encrypted global part number, decrypted before it is
+        /// parsed.
         /// </summary>
         public string? AdditionalContent { get; set; }
         [Required]

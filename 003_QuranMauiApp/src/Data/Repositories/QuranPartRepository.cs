@@ -31,7 +31,7 @@ public class QuranPartRepository
         var parts = new List<IPartDTO>();
         // Preview for the synthetic first entry; OrderNum > 1 skips the first word of each aya,
         // and wordsRaw[0] throws if no word matches.
-        var wordsRaw = dbManager.Database.Table<WordDTOdb>().Where(z=> z.OrderNum >1 && z.MushafId == mushafId && z.WordType == Quran.Domain.Enums.WordTypeEnum.WORD).Take(wordsCount).ToList();
+        var wordsRaw = dbManager.Database.Table<WordDTOdb>().Where(z=> z.OrderNum >1 && z.MushafId == mushafId && z.WordType == Quran.Domain.Enums.WordTypeEnum.Word).Take(wordsCount).ToList();
         var words = string.Join(" ",wordsRaw.Select(z => z.ContentTxt).ToArray());
 
 

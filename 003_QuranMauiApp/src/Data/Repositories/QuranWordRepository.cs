@@ -26,7 +26,7 @@ namespace QuranMauiApp.Data.Repositories;
 				$"SELECT '0' as MarkId, '' as Title,\n            (SELECT GROUP_CONCAT(newContentTxt,' ') FROM ( SELECT d.ContentTxt as newContentTxt from Words as d WHERE d.WordId >= b.WordId and d.WordType=0 and d.MushafId={mushafId} LIMIT {wordsCount})) as WordsPreview,\n            sb.Title as SuraTitle,a.AyaNum,q.PageNum , '' as DateUpdate, b.WordId \n            FROM Words b JOIN QuranPages q ON b.PageQuranPageID=q.QuranPageID JOIN Ayas a \n            ON a.AyaId=b.AyaId JOIN SuraBases sb ON sb.SuraNum=a.SuraNum where b.WordId in ({wordsIds})  and b.MushafId={mushafId};")
 				.Select(z =>
 				{
-					return new MarkDTO { MarkId = z.MarkId, Title = z.Title, WordsPreview = z.WordsPreview.StringDecrypt(), SuraTitle = z.SuraTitle, AyaNum = z.AyaNum, PageNum = z.PageNum, DateUpdate = z.DateUpdate, WordID = z.WordID };
+					return new MarkDTO { MarkId = z.MarkId, Title = z.Title, WordsPreview = z.WordsPreview.StringDecrypt(), SuraTitle = z.SuraTitle, AyaNum = z.AyaNum.IntDecrypt(), PageNum = z.PageNum, DateUpdate = z.DateUpdate, WordID = z.WordID };
 				})
 				.Cast<IMarkDTO>().ToList();
 			// If several bookmarks share a WordID, the first match supplies the title and date.
@@ -57,11 +57,11 @@ namespace QuranMauiApp.Data.Repositories;
             IAdditionnalWordDataDTO addInfoDTO = new AdditionnalWordDataDTO();
             addInfoDTO.WordId = wordId;
             addInfoDTO.SuratTitle = suraDTO.Title;
-            // Unlike the part list, AdditionalContent is parsed here without decryption.
+            // As in the part list, AdditionalContent holds the encrypted global part number.
             if (partRaws != null)
             {
-                addInfoDTO.PartShortNum = int.Parse(partRaws.AdditionalContent).GetTomonNumFromGlobalPartsNumber();
-                addInfoDTO.HizbNum = int.Parse(partRaws.AdditionalContent).GetHizbNumFromGlobalPartsNumber();
+                addInfoDTO.PartShortNum = int.Parse(partRaws.AdditionalContent.StringDecrypt()).GetTomonNumFromGlobalPartsNumber();
+                addInfoDTO.HizbNum = int.Parse(partRaws.AdditionalContent.StringDecrypt()).GetHizbNumFromGlobalPartsNumber();
             }else if (suraDTO.SuraNum == 1 || suraDTO.SuraNum == 2)
             {
                 addInfoDTO.PartShortNum = 0;
@@ -119,9 +119,9 @@ namespace QuranMauiApp.Data.Repositories;
             // the same character.
             var encryptedWordsFoSqlLikeExp = "%" + wordsEncrypted.Trim().Replace('ù', '%') + "%";
 
-            var WORD = (int)Quran.Domain.Enums.WordTypeEnum.WORD;
+            var WORD = (int)Quran.Domain.Enums.WordTypeEnum.Word;
 
-			var FIRSTWORD = (int)Quran.Domain.Enums.WordTypeEnum.FIRST_WORD;
+			var FIRSTWORD = (int)Quran.Domain.Enums.WordTypeEnum.AyaNum;
 			
 
 			var final_sql = $"\n                SELECT \n                    atr.ContentTxt as AyaTxt,\n                    a.AyaId,\n                    a.AyaNum,\n                    qp.PageNum,\n                    min(w.WordId) as WordId,\n                    GROUP_CONCAT(w.ContentTxt, 'ù') as AyaContent,\n                    sb.Title as SuraTitle\n                FROM Ayas as a\n                    JOIN (\n                        SELECT *\n                        FROM AyaTxt AS a\n                        WHERE a.ContentTxt like  ? \n                    ) as atr on a.AyaTxtId = atr.AyaTxtId\n                    JOIN (SELECT * FROM words WHERE words.WordType={WORD} OR words.WordType={FIRSTWORD})  as w on a.AyaId = w.AyaId\n                    Join QuranPages as qp on qp.QuranPageID = w.PageQuranPageID\n                    JOIN Suras as s on s.SuraId = a.SuraId\n\t\t\t\t\tJOIN SuraBases as sb on sb.SuraNum = s.SuraBaseSuraNum\n                \n                GROUP by a.AyaId;\n                \n                ";

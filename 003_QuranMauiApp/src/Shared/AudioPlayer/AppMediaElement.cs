@@ -19,6 +19,7 @@ namespace QuranMauiApp.Shared.AudioPlayer
         public int Index { get; set; }
         public int AyaId { get; set; }
         public TimeSpan AyaTimeStart { get; set; }
+        public double Volume { get; set; }
 
     }
 

@@ -1,0 +1,12 @@
+namespace QuranMauiApp;
+
+/// <summary>
+/// The application: its one window shows MainPage.
+/// </summary>
+public class App : Application
+{
+    protected override Window CreateWindow(IActivationState activationState)
+    {
+        return new Window(new MainPage());
+    }
+}
