@@ -5,7 +5,6 @@ using Microsoft.Extensions.Logging;
 using Microsoft.JSInterop;
 using Quran.Application.Shared.Common.Interfaces;
 using Quran.Application.Shared.Common.ModelsDTO;
-using quranRCL.Pages;
 using quranRCL.Shared.AudioPlayer;
 using quranRCL.Shared.DownloadManager;
 

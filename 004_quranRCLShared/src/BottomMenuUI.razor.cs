@@ -4,14 +4,11 @@ using System.Web;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using System.Reflection.Metadata;
-using quranRCL.Ressources;
 using quranRCL.Shared.Models;
 using quranRCL.Shared.Enum;
 using Microsoft.Extensions.Logging;
 using System.Text.Json;
-using quranRCL.Shared.Interfaces;
 using quranRCL.Components;
-using static MudBlazor.CategoryTypes;
 using Microsoft.JSInterop;
 
 namespace quranRCL.Shared

@@ -6,7 +6,6 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using quranRCL.Shared.AudioPlayer;
 using quranRCL.Shared.Enum;
-using static MudBlazor.CategoryTypes;
 
 namespace quranRCL.Shared
 {

@@ -4,14 +4,8 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using MudBlazor;
 using quranRCL.Components;
-using quranRCL.Services;
-using quranRCL.Services.Algorithms;
-using quranRCL.Services.Commun;
-using quranRCL.Services.Quran;
 using quranRCL.Shared.Commun.Interfaces;
 using quranRCL.Shared.Enum;
-using Quran.Application.Shared.Dto;
-using static MudBlazor.CategoryTypes;
 
 namespace quranRCL.Shared
 {

@@ -3,17 +3,14 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.Web.Virtualization;
 using MudBlazor;
-using quranRCL.Services;
 using quranRCL.Shared.Commun.Interfaces;
 using quranRCL.Shared.Enum;
-using Quran.Application.Shared.Book;
 using Quran.Application.Shared.Common.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection.Emit;
 using System.Threading.Tasks;
-using static MudBlazor.CategoryTypes;
 using static MudBlazor.Colors;
 
 namespace quranRCL.Shared

@@ -5,15 +5,9 @@ using MudBlazor;
 using Blazored.LocalStorage;
 using Quran.Application.Shared.Common.Interfaces;
 using quranRCL.Shared.Commun.Interfaces;
-using quranRCL.Shared.Commun.Models;
 using quranRCL.Shared.Enum;
 using quranRCL.Shared.Managers;
-using quranRCL.Shared.Model;
 using quranRCL.Shared.Models;
-using quranRCL.Shared.Repositories;
-using QRCL = quranRCL.Shared.Resources.Localization.RCL;
-using quranRCL.Shared.Services;
-using static quranRCL.Shared.Commun.ClientLog;
 using quranRCL.Shared.AudioPlayer;
 using Quran.Application.Shared.Common.ModelsDTO;
 using Quran.Domain.Utilities;
@@ -822,7 +816,7 @@ namespace quranRCL.Shared
 
         public void ColorsEventHandler(quranRCL.Shared.Models.ColorPickerMenuEventArgs eventArgs)
         {
-            string args = eventArgs.args;
+            var args = eventArgs.args;
             _colorValue = eventArgs.color;
             bGColorPickerValueChanged(new MudColor(_colorValue));
         }
@@ -833,7 +827,7 @@ namespace quranRCL.Shared
         public void EventHandler(quranRCL.Shared.Models.ButtonMenuEventArgs eventArgs)
         {
             string action = eventArgs.action;
-            string args = eventArgs.args;
+            var args = eventArgs.args;
             
             switch (action)
             {

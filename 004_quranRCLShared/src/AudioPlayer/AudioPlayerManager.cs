@@ -48,7 +48,7 @@ namespace quranRCL.Shared.AudioPlayer
             if (! RecitorsDataList.ContainsKey(idRecitor))
             {
                 logger.LogInformation($"GetRecitorData for idrecitor: {idRecitor} started.");
-                IRecitorDataDTO recitorData = await quranDALService.GetRecitorData(idRecitor);
+                IRecitorDataDTO recitorData = await quranDALService.GetRecitorData(idRecitor, "");
                 RecitorsDataList.Add(idRecitor,recitorData);
                 logger.LogInformation($"GetRecitorData for idrecitor: {idRecitor} finished.");
             }
@@ -84,7 +84,7 @@ namespace quranRCL.Shared.AudioPlayer
             return PartsAudioDataList[recitorId.ToString() + '_' + partNum].AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault();
         }
 
-        public async Task<(int start, int end, int ayaId)> GetNextAyaData(int mushafId, int recitorId, int ayaId)
+        public async Task<(int, int, int)> GetNextAyaData(int mushafId, int recitorId, int ayaId)
         {
             ++ayaId;
             var audioFile = await getAyaAudioDTO(mushafId, recitorId, ayaId);

@@ -30,7 +30,7 @@ namespace quranRCL.Shared.AudioPlayer
                 case AudioPlayerUIActions.Play:
                     if (eventType == Enum.UIEventType.Click)
                     {
-                        quranAudioPlayer.Play();
+                        quranAudioPlayer.Play(null, null, 0, 0);
                     }
                     break;
                 case AudioPlayerUIActions.SkipToSelectedAya:

@@ -20,7 +20,7 @@ namespace quranRCL.Shared.Managers
         }
 
         /// <summary>
-        /// Only Selected events act; other event types and unknown senders are ignored. dataObject
+        /// Only Click events act; other event types and unknown senders are ignored. dataObject
         /// must match the sender: an int page number, or the sura, part, mark or aya DTO, else the
         /// cast throws.
         /// </summary>
@@ -30,7 +30,7 @@ namespace quranRCL.Shared.Managers
             {
                 
                 case UIEventsSenderType.PageListItem:
-                    if(eventType == UIEventType.Selected)
+                    if(eventType == UIEventType.Click)
                     {
                         quranApp.GotoPage((int)dataObject);
                         // Navigate first, then toggle the left side canvas to close the panel
@@ -39,34 +39,34 @@ namespace quranRCL.Shared.Managers
                     }
                     break;
                 case UIEventsSenderType.SuraListItem:
-                    if (eventType == UIEventType.Selected)
+                    if (eventType == UIEventType.Click)
                     {
                         quranApp.GotoSura((ISuraDTO)dataObject);
                         quranApp.ToggleLeftSideCanvas();
                     }
                     break;
                 case UIEventsSenderType.AhzabListItem:
-                    if (eventType == UIEventType.Selected)
+                    if (eventType == UIEventType.Click)
                     {
                         quranApp.GotoPart((IPartDTO)dataObject);
                         quranApp.ToggleLeftSideCanvas();
                     }
                     break;
                 case UIEventsSenderType.GoMarkListItem:
-                    if (eventType == UIEventType.Selected)
+                    if (eventType == UIEventType.Click)
                     {
                         // Unlike the other jumps, this leaves the side panel as it is.
                         quranApp.GotoMark((IMarkDTO)dataObject);
                     }
                     break;
                 case UIEventsSenderType.SaveMarkListItem:
-                    if (eventType == UIEventType.Selected)
+                    if (eventType == UIEventType.Click)
                     {
                         quranApp.UpdateMarksAsync();
                     }
                     break;
                 case UIEventsSenderType.GoToAya:
-                    if (eventType == UIEventType.Selected)
+                    if (eventType == UIEventType.Click)
                     {
                         quranApp.GoToAya((IAyaDTO)dataObject);
                         quranApp.ToggleLeftSideCanvas();

@@ -9,6 +9,6 @@ namespace quranRCL.Shared.Commun.Interfaces
         /// <summary>
         /// dataObject is typed as object, so handlers must cast it before use.
         /// </summary>
-        void OnEventRaised(UIEventsSenderType senderType, object dataObject, UIEventType eventType, EventArgs args);
+        void OnEventRaised(UIEventsSenderType senderType, object dataObject, UIEventType eventType, EventArgs args = null);
     }
 }
