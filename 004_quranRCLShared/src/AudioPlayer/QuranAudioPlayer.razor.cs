@@ -35,8 +35,84 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
     private int FastForwardStep { get; set; } = 3000;
     private bool playWhenReady { get; set; } = true;
 
+    /// <summary>
+    /// The plainest player bar: play, pause and loading states, the progress bar (a click seeks),
+    /// the elapsed time, the volume slider and the playlist, the last two shown on demand.
+    /// </summary>
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
+        __builder.OpenElement(0, "div");
+        __builder.AddAttribute(1, "class", "audioPlayer");
+
+        __builder.OpenComponent<MudIconButton>(2);
+        __builder.AddComponentParameter(3, "Icon", Icons.Material.Filled.PlayArrow);
+        __builder.AddComponentParameter(4, "Class", playClass);
+        __builder.AddComponentParameter(5, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Play(null, null, 0, 0)));
+        __builder.CloseComponent();
+        __builder.OpenComponent<MudIconButton>(6);
+        __builder.AddComponentParameter(7, "Icon", Icons.Material.Filled.Pause);
+        __builder.AddComponentParameter(8, "Class", pauseClass);
+        __builder.AddComponentParameter(9, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Pause));
+        __builder.CloseComponent();
+        __builder.OpenComponent<MudProgressCircular>(10);
+        __builder.AddComponentParameter(11, "Indeterminate", true);
+        __builder.AddComponentParameter(12, "Size", Size.Small);
+        __builder.AddComponentParameter(13, "Class", loadingClass);
+        __builder.CloseComponent();
+
+        __builder.OpenElement(14, "div");
+        __builder.AddAttribute(15, "class", "audioProgress");
+        __builder.AddAttribute(16, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ProgressClicked));
+        __builder.OpenElement(17, "div");
+        __builder.AddAttribute(18, "class", "audioProgressBar");
+        __builder.AddAttribute(19, "style", progressStyle);
+        __builder.CloseElement();
+        __builder.CloseElement();
+        __builder.OpenElement(20, "span");
+        __builder.AddAttribute(21, "class", "audioElapsed");
+        __builder.AddContent(22, ElapsedTimer.ToString(@"mm\:ss"));
+        __builder.CloseElement();
+
+        __builder.OpenComponent<MudIconButton>(23);
+        __builder.AddComponentParameter(24, "Icon", Icons.Material.Filled.VolumeUp);
+        __builder.AddComponentParameter(25, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleVolume));
+        __builder.CloseComponent();
+        // The slider follows the pointer only while it is pressed (sliderDown).
+        __builder.OpenElement(26, "div");
+        __builder.AddAttribute(27, "class", "audioVolume " + volumeClass);
+        __builder.AddAttribute(28, "onmousedown", EventCallback.Factory.Create<MouseEventArgs>(this, () => sliderDown = true));
+        __builder.AddAttribute(29, "onmouseup", EventCallback.Factory.Create<MouseEventArgs>(this, () => sliderDown = false));
+        __builder.AddAttribute(30, "onmousemove", EventCallback.Factory.Create<MouseEventArgs>(this, VolumeSliderMovedMouse));
+        __builder.AddAttribute(31, "ontouchstart", EventCallback.Factory.Create<TouchEventArgs>(this, () => sliderDown = true));
+        __builder.AddAttribute(32, "ontouchend", EventCallback.Factory.Create<TouchEventArgs>(this, () => sliderDown = false));
+        __builder.AddAttribute(33, "ontouchmove", EventCallback.Factory.Create<TouchEventArgs>(this, VolumeSliderMovedTouch));
+        __builder.AddAttribute(34, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, VolumeSliderClick));
+        __builder.OpenElement(35, "div");
+        __builder.AddAttribute(36, "class", "audioVolumeBarFull");
+        __builder.AddAttribute(37, "style", barFullStyle);
+        __builder.CloseElement();
+        __builder.OpenElement(38, "div");
+        __builder.AddAttribute(39, "class", "audioVolumeSliderBtn");
+        __builder.AddAttribute(40, "style", sliderBtnStyle);
+        __builder.CloseElement();
+        __builder.CloseElement();
+
+        __builder.OpenComponent<MudIconButton>(41);
+        __builder.AddComponentParameter(42, "Icon", Icons.Material.Filled.QueueMusic);
+        __builder.AddComponentParameter(43, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, TogglePlaylist));
+        __builder.CloseComponent();
+        __builder.OpenElement(44, "ul");
+        __builder.AddAttribute(45, "class", "audioPlaylist " + playlistClass);
+        foreach (var item in Playlist)
+        {
+            __builder.OpenElement(46, "li");
+            __builder.AddAttribute(47, "class", CurrentTrack?.Id == item.Id ? "currentTrack" : "");
+            __builder.AddContent(48, item.Title);
+            __builder.CloseElement();
+        }
+        __builder.CloseElement();
+
+        __builder.CloseElement();
     }
 
     [CascadingParameter]
