@@ -337,13 +337,9 @@ document.addEventListener("click", function (e) {
     if (e.target.closest("#copyButton") == null) return;
     var text = "";
     var selection = window.getSelection();
-    if (selection.rangeCount > 0 && !selection.isCollapsed) {
-        var range = selection.getRangeAt(0);
-        var words = [];
-        document.querySelectorAll(".page .word").forEach(function (el) {
-            if (range.intersectsNode(el) && el.textContent.trim() != "") words.push(el.textContent.trim());
-        });
-        text = words.join(" ");
+    if (!selection.isCollapsed) {
+        // The words are divs, so the selected text has line breaks between them.
+        text = selection.toString().trim().split(/\s+/).join(" ");
     } else if (selectedWordEl != null) {
         text = selectedWordEl.textContent;
     }
