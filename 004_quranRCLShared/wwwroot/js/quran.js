@@ -115,12 +115,12 @@ function reportScroll() {
     var pageChanged = first.pageNum != lastReported.pageNum;
     var goingUp = first.pageNum < lastReported.pageNum;
     lastReported = { wordID: first.wordID, pageNum: first.pageNum };
-    // The aya before the first visible word: its own aya's number token minus one.
+    // The aya before the first visible word (or the word after a sura title): its own aya's
+    // number token minus one.
     var ayaTxtId = 0;
-    if (first.el != null) {
-        var wordEl = first.el.matches("[class*='aid_']") ? first.el : first.el.parentElement.querySelector(".word[class*='aid_']");
-        if (wordEl != null) ayaTxtId = ayaNumbersOf(wordEl).ayaTxtId - 1;
-    }
+    var wordEl = first.el;
+    while (wordEl != null && !wordEl.matches("[class*='aid_']")) wordEl = wordEl.nextElementSibling;
+    if (wordEl != null) ayaTxtId = ayaNumbersOf(wordEl).ayaTxtId - 1;
     callDotNet("setFirstVisibleWord", first.wordID, first.pageNum, ayaTxtId < 0 ? 0 : ayaTxtId, Math.round(window.scrollY));
     if (!pageChanged) return;
     if (!isPageRendered(first.pageNum)) {
