@@ -14,4 +14,4 @@ host=$!
 trap 'kill -TERM $host 2>/dev/null || true' INT TERM
 echo "Open $QURAN_URL/ in a browser once the app has started (Ctrl+C stops it)."
 wait $host || wait $host || true
-kill $server
+kill $server 2>/dev/null || true

@@ -67,7 +67,7 @@ public class BlazorWebView : View
         var app = builder.Build();
         fileProvider = app.Environment.WebRootFileProvider;
         hostPageRelativePath = Path.GetFileName(HostPage);
-        contentManager = new PageWebViewManager(null, IPlatformApplication.Current.Services, new Uri(url + "/"), fileProvider, hostPageRelativePath);
+        contentManager = new PageWebViewManager(null, IPlatformApplication.Current.Services, new MainThreadDispatcher(Dispatcher), new Uri(url + "/"), fileProvider, hostPageRelativePath);
         app.UseWebSockets();
         app.Run(context => context.WebSockets.IsWebSocketRequest && context.Request.Path == BridgePath
             ? RunPageAsync(context)
@@ -110,7 +110,7 @@ public class BlazorWebView : View
     {
         using var socket = await context.WebSockets.AcceptWebSocketAsync();
         var appBaseUri = new Uri($"{context.Request.Scheme}://{context.Request.Host}/");
-        await using var manager = new PageWebViewManager(socket, IPlatformApplication.Current.Services, appBaseUri, fileProvider, hostPageRelativePath);
+        await using var manager = new PageWebViewManager(socket, IPlatformApplication.Current.Services, new MainThreadDispatcher(Dispatcher), appBaseUri, fileProvider, hostPageRelativePath);
         foreach (var rootComponent in RootComponents)
             await manager.Dispatcher.InvokeAsync(() => manager.AddRootComponentAsync(rootComponent.ComponentType, rootComponent.Selector, ParameterView.Empty));
         await manager.RunAsync(context.RequestAborted);

@@ -14,8 +14,8 @@ class PageWebViewManager : WebViewManager
     readonly Uri appBaseUri;
     readonly Channel<string> outgoing = Channel.CreateUnbounded<string>(new UnboundedChannelOptions { SingleReader = true });
 
-    public PageWebViewManager(WebSocket socket, IServiceProvider services, Uri appBaseUri, IFileProvider fileProvider, string hostPageRelativePath)
-        : base(services, Dispatcher.CreateDefault(), appBaseUri, fileProvider, new JSComponentConfigurationStore(), hostPageRelativePath)
+    public PageWebViewManager(WebSocket socket, IServiceProvider services, Dispatcher dispatcher, Uri appBaseUri, IFileProvider fileProvider, string hostPageRelativePath)
+        : base(services, dispatcher, appBaseUri, fileProvider, new JSComponentConfigurationStore(), hostPageRelativePath)
     {
         this.socket = socket;
         this.appBaseUri = appBaseUri;

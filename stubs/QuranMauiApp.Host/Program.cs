@@ -14,6 +14,8 @@ var mainThread = new HostDispatcher();
 DispatcherProvider.SetCurrent(new HostDispatcherProvider(mainThread));
 var appData = Environment.GetEnvironmentVariable("QURAN_APPDATA")
     ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "QuranMauiApp");
+// As on Android, the app's LocalApplicationData is its own files folder, FileSystem.AppDataDirectory.
+Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(appData, "files"));
 // Essentials lets only the platform set these: their SetCurrent is internal.
 typeof(FileSystem).GetMethod("SetCurrent", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, [new HostFileSystem(appData)]);
 typeof(DeviceInfo).GetMethod("SetCurrent", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, [new HostDeviceInfo()]);
