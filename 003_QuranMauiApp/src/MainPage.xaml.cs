@@ -241,7 +241,7 @@ namespace QuranMauiApp
                 audioEvent.Event = MediaEvent.OnAyaStart;
                 audioEvent.Position = mediaElement.Position;
                 WeakReferenceMessenger.Default.Send(audioEvent);
-                sentStartedAyaId = nextAyaAudioAction.AyaId;
+                sentStartedAyaId = audioEvent.AyaId;
             }
         }
 
