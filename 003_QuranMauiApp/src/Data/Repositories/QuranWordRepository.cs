@@ -17,7 +17,8 @@ namespace QuranMauiApp.Data.Repositories;
 
 		/// <summary>
 		/// Builds a preview for each bookmarked word and then copies Title, MarkId and DateUpdate
-		/// from the matching bookmark.
+		/// from the matching bookmark. The query joins SuraBases on the encrypted sura number, so the
+		/// sura title is read through the word's sura instead.
 		/// </summary>
 		public List<IMarkDTO> GetMarksDataByMarks(List<Quran.Application.Shared.Common.Models.Mark> marksList,int wordsCount, int mushafId) {
 			// Word ids are joined into the IN list; an empty marksList yields "IN ()".
@@ -26,7 +27,7 @@ namespace QuranMauiApp.Data.Repositories;
 				$"SELECT '0' as MarkId, '' as Title,\n            (SELECT GROUP_CONCAT(newContentTxt,' ') FROM ( SELECT d.ContentTxt as newContentTxt from Words as d WHERE d.WordId >= b.WordId and d.WordType=0 and d.MushafId={mushafId} LIMIT {wordsCount})) as WordsPreview,\n            sb.Title as SuraTitle,a.AyaNum,q.PageNum , '' as DateUpdate, b.WordId \n            FROM Words b JOIN QuranPages q ON b.PageQuranPageID=q.QuranPageID JOIN Ayas a \n            ON a.AyaId=b.AyaId JOIN SuraBases sb ON sb.SuraNum=a.SuraNum where b.WordId in ({wordsIds})  and b.MushafId={mushafId};")
 				.Select(z =>
 				{
-					return new MarkDTO { MarkId = z.MarkId, Title = z.Title, WordsPreview = z.WordsPreview.StringDecrypt(), SuraTitle = z.SuraTitle, AyaNum = z.AyaNum.IntDecrypt(), PageNum = z.PageNum, DateUpdate = z.DateUpdate, WordID = z.WordID };
+					return new MarkDTO { MarkId = z.MarkId, Title = z.Title, WordsPreview = z.WordsPreview.StringDecrypt(), SuraTitle = GetAdditionnalWordDataDTOAsync(mushafId, z.WordID).SuratTitle, AyaNum = z.AyaNum.IntDecrypt(), PageNum = z.PageNum, DateUpdate = z.DateUpdate, WordID = z.WordID };
 				})
 				.Cast<IMarkDTO>().ToList();
 			// If several bookmarks share a WordID, the first match supplies the title and date.
