@@ -169,7 +169,7 @@ namespace quranRCL.Shared
         private void RenderMarkList(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudList<string>>(0);
-            builder.AddAttribute(1, "Clickable", "true");
+            builder.AddAttribute(1, "ReadOnly", false);
             builder.AddAttribute(2, "Class", "marks-crud-list");
             builder.AddAttribute(3, "hidden", hideListPanel);
             builder.AddAttribute(4, "ChildContent", (RenderFragment)(list =>
