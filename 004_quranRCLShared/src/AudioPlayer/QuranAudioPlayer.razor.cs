@@ -375,6 +375,12 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
     }
     public async void FastForward()
     {
+        // if not connected then jump only FastForwardStep, the device adds the position itself
+        if (!AppState.IsWebApp)
+        {
+            this.AudioPlayer.Seek(FastForwardStep / 1000);
+            return;
+        }
         var position = await AudioPlayer.GetPosition();
         // 3000 ms / 1000 gives a 3-second step forward from the current position.
         this.AudioPlayer.Seek((position) + FastForwardStep / 1000);
