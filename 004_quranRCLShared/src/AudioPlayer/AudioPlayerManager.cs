@@ -108,9 +108,9 @@ namespace quranRCL.Shared.AudioPlayer
                 // Part number is derived from the file index: index 0 gives part 1, index 2 gives
                 // part 9.
                 await GetAudioFileDataByPartNumAndRecitor(mushafId, recitorId, ayaId, ( selectedindex * 4) + 1 );
-                // This second search does not filter by reciter, so a cached part of another
-                // reciter holding the verse can match.
-                z = PartsAudioDataList.Where(x => x.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault() != null).FirstOrDefault();
+                // Searched again among this reciter's parts only, since a cached part of another
+                // reciter may hold the verse too.
+                z = PartsAudioDataList.Where(x => x.Value.RecitorId == recitorId && x.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault() != null).FirstOrDefault();
             }
             if (z.Key == null) return null;
             return z.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault();
