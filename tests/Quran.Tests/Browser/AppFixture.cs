@@ -1,0 +1,99 @@
+using System.Diagnostics;
+using Microsoft.Playwright;
+using IBrowser = Microsoft.Playwright.IBrowser;
+using Xunit;
+
+namespace Quran.Tests.Browser;
+
+/// <summary>
+/// Starts the program as the README does (bash stubs/start.sh) on a fresh app-data folder, and
+/// opens its pages in Debian's chromium through Playwright.
+/// </summary>
+public sealed class AppFixture : IAsyncLifetime
+{
+    public const string Url = "http://127.0.0.1:5190/";
+    public string AppData { get; } = Directory.CreateTempSubdirectory("quran-app-").FullName;
+    public IBrowser Browser { get; private set; }
+    private IPlaywright playwright;
+    private Process app;
+
+    public static string RepoRoot
+    {
+        get
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "QuranMauiApp.slnx")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+    }
+
+    public async Task InitializeAsync()
+    {
+        playwright = await Playwright.CreateAsync();
+        Browser = await playwright.Chromium.LaunchAsync(new()
+        {
+            ExecutablePath = "/usr/bin/chromium",
+            Args = new[] { "--no-sandbox", "--disable-gpu", "--disable-background-networking", "--disable-component-update", "--no-first-run" }
+        });
+        await StartAppAsync();
+    }
+
+    public async Task DisposeAsync()
+    {
+        StopApp();
+        await Browser.CloseAsync();
+        playwright.Dispose();
+    }
+
+    public async Task StartAppAsync()
+    {
+        var info = new ProcessStartInfo("bash", "stubs/start.sh") { WorkingDirectory = RepoRoot, RedirectStandardOutput = true };
+        info.Environment["QURAN_URL"] = Url.TrimEnd('/');
+        info.Environment["QURAN_APPDATA"] = AppData;
+        app = Process.Start(info);
+        app.BeginOutputReadLine();
+        using var http = new HttpClient();
+        for (var i = 0; i < 300; i++)
+        {
+            try
+            {
+                if ((await http.GetAsync(Url)).IsSuccessStatusCode)
+                    return;
+            }
+            catch (HttpRequestException) { }
+            await Task.Delay(500);
+        }
+        throw new TimeoutException("The program did not start.");
+    }
+
+    public void StopApp()
+    {
+        app.Kill(true);
+        app.WaitForExit();
+    }
+
+    public async Task RestartAppAsync()
+    {
+        StopApp();
+        await StartAppAsync();
+    }
+
+    /// <summary>
+    /// Opens the program at path in the given browser context (a new one, with empty local
+    /// storage, when none is given) and waits until the reading pages are shown.
+    /// </summary>
+    public async Task<IPage> OpenAsync(string path = "", IBrowserContext context = null)
+    {
+        context ??= await Browser.NewContextAsync(new() { ViewportSize = new() { Width = 420, Height = 860 } });
+        var page = await context.NewPageAsync();
+        await page.GotoAsync(Url + path);
+        await page.WaitForSelectorAsync(".pageContainer #p_1", new() { Timeout = 60000 });
+        return page;
+    }
+}
+
+[CollectionDefinition("app")]
+public class AppCollection : ICollectionFixture<AppFixture>
+{
+}
