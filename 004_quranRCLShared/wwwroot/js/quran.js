@@ -157,7 +157,8 @@ function BL_setGotoParam(pageNum, startVal, endVal, pagesCount, elementToGetPosi
 function BL_ListPagesHasRendered() {
     if (pendingGoto != null) {
         var g = pendingGoto;
-        for (var p = gotoStartVal; p <= Math.min(gotoEndVal, gotoPagesCount); p++) {
+        // With fewer pages than the window, the window reaches before page 1 and after the last.
+        for (var p = Math.max(gotoStartVal, 1); p <= Math.min(gotoEndVal, gotoPagesCount); p++) {
             if (!isPageRendered(p)) return applyPendingPageHeight();
         }
         pendingGoto = null;
