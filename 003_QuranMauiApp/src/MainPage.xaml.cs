@@ -235,6 +235,8 @@ namespace QuranMauiApp
                 audioPlayAyaStartTimer.Stop();
                 audioPlayAyaEndTimer.Start();
                 mediaInitialized = true;
+                // The started verse is now the current one: repeat and rewind go back to its start.
+                currentAyaTimeStart = nextAyaAudioAction.AyaTimeStart;
                 AudioEvent audioEvent = new AudioEvent();
                 audioEvent.AyaId = nextAyaAudioAction.AyaId;
                 audioEvent.Index = currentIndex;

@@ -2,6 +2,7 @@
 // messages to and from blazor.webview.js travel over a WebSocket.
 using System.Net.WebSockets;
 using System.Text;
+using System.Text.Json;
 using System.Threading.Channels;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.FileProviders;
@@ -31,7 +32,17 @@ class PageWebViewManager : WebViewManager
     {
     }
 
-    protected override void SendMessage(string message) => outgoing.Writer.TryWrite(message);
+    /// <summary>
+    /// Once the page has gone, a JS call still made (components disposing) is answered as failed, as
+    /// a web view answers it, so that disposing the page's scope does not wait for it forever.
+    /// </summary>
+    protected override void SendMessage(string message)
+    {
+        if (outgoing.Writer.TryWrite(message) || !message.StartsWith("__bwv:[\"BeginInvokeJS\","))
+            return;
+        var handle = JsonDocument.Parse(message.Substring(6)).RootElement[1].GetInt64();
+        Task.Run(() => MessageReceived(appBaseUri, $"__bwv:[\"EndInvokeJS\",{handle},false,\"[{handle},false,\\\"The page has gone.\\\"]\"]"));
+    }
 
     /// <summary>
     /// Hands each socket message to the manager and sends its messages back, until the page goes.

@@ -48,7 +48,7 @@ namespace quranRCL.Shared.DownloadManager
                     {
 
                         __builder2.OpenElement(4, "div");
-                        __builder2.AddAttribute(5, "class", $".{item.CssClass}");
+                        __builder2.AddAttribute(5, "class", item.CssClass);
 
                         __builder2.OpenComponent<quranRCL.Shared.DownloadManager.DownloadItemComp>(6);
                         __builder2.AddComponentParameter(7, "Item", (object)(Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<quranRCL.Shared.DownloadManager.DownloadItem>(item)));

@@ -9,7 +9,7 @@ namespace QuranMauiApp.Shared.AudioPlayer
     /// MediaElement, and turns MainPage's AudioEvent messages back into the callbacks. Aya times
     /// arrive in milliseconds; positions, steps and the reported position are in seconds.
     /// </summary>
-    public class MediaElementAudioPlayer : IAudioPlayer
+    public class MediaElementAudioPlayer : IAudioPlayer, IDisposable
     {
         List<IPlaylistItem> playlist = new();
         int currentIndex;
@@ -17,6 +17,10 @@ namespace QuranMauiApp.Shared.AudioPlayer
         /// The position MainPage last reported; on the device Seek is a step from it.
         /// </summary>
         double position;
+        /// <summary>
+        /// True from MainPage's pause until its next play or stop.
+        /// </summary>
+        bool paused;
 
         public Func<int, int, Task> OnAyaEnd { get; set; }
         public Func<int, int, Task> OnAyaStart { get; set; }
@@ -34,18 +38,26 @@ namespace QuranMauiApp.Shared.AudioPlayer
             WeakReferenceMessenger.Default.Register<AudioEvent>(this, (r, e) => HandleAudioEvent(e));
         }
 
+        /// <summary>
+        /// The page's scope disposes its player, which then stops hearing MainPage's events.
+        /// </summary>
+        public void Dispose() => WeakReferenceMessenger.Default.UnregisterAll(this);
+
         void HandleAudioEvent(AudioEvent e)
         {
             position = e.Position.TotalSeconds;
             switch (e.Event)
             {
                 case MediaEvent.OnPlay:
+                    paused = false;
                     RaiseOnPlay(position);
                     break;
                 case MediaEvent.OnPause:
+                    paused = true;
                     RaiseOnPause();
                     break;
                 case MediaEvent.OnStop:
+                    paused = false;
                     RaiseOnStop();
                     break;
                 case MediaEvent.OnMediaOpened:
@@ -102,8 +114,17 @@ namespace QuranMauiApp.Shared.AudioPlayer
 
         public Task Play(int index) => PlayAt(index, playlist[index].File, 0, 0, 0);
 
+        /// <summary>
+        /// Playing the paused track again with no aya resumes it where it paused, so the
+        /// highlighted aya goes on.
+        /// </summary>
         public Task PlayAt(int index, string source, int currentAyaTimeStart, int currentAyaTimeEnd, int ayaId)
         {
+            if (paused && ayaId == 0 && index == currentIndex)
+            {
+                Send("Play");
+                return Task.CompletedTask;
+            }
             currentIndex = index;
             Send("seekToAndPlay", index, source, currentAyaTimeStart, currentAyaTimeEnd, ayaId);
             return Task.CompletedTask;
