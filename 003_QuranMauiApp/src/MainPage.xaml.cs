@@ -387,6 +387,9 @@ namespace QuranMauiApp
                                 // These fields are set after the branch above; MediaOpened reads
                                 // only the request fields, so the order holds either way.
                                 nextAyaAudioAction = e;
+                                // A new request reports its verse's start even when that verse was
+                                // the last one reported, as after a stop.
+                                sentStartedAyaId = 0;
                                 currentAyaId = e.AyaId;
                                 currentAyaTimeStart = e.AyaTimeStart;
                                 currentAyaTimeEnd = e.AyaTimeEnd;
