@@ -1,0 +1,226 @@
+using System.Text.Json;
+using Microsoft.Playwright;
+using IPage = Microsoft.Playwright.IPage;
+using Xunit;
+
+namespace Quran.Tests.Browser;
+
+/// <summary>
+/// Recitation (J12), its downloads (J13), the help drawer and version check (J14) and the
+/// contextual menu (J15), as a reader uses them in chromium. Ayas are named by their global id
+/// (class aid_N): al-Fatiha is 1-7, al-Baqara 1-24 are 8-31; a recitor's first file holds ayas
+/// 1-23, the second 24-31, 2 s an aya.
+/// </summary>
+[Collection("app")]
+public class AudioAndHelpTests
+{
+    readonly AppFixture app;
+
+    public AudioAndHelpTests(AppFixture app) => this.app = app;
+
+    string Downloads => Path.Combine(app.AppData, "cache", "Downloads");
+
+    /// <summary>
+    /// Waits until aya is the one highlighted as playing and gives the time it was seen.
+    /// </summary>
+    static async Task<DateTime> PlayingAsync(IPage page, int aya, int timeout = 10000)
+    {
+        await page.WaitForSelectorAsync($".aid_{aya}.currentAudioAya", new() { State = WaitForSelectorState.Attached, Timeout = timeout });
+        return DateTime.Now;
+    }
+
+    static Task<string> HighlightedAsync(IPage page) =>
+        page.EvaluateAsync<string>("() => [...new Set([...document.querySelectorAll('.currentAudioAya')].map(e => e.className.match(/aid_\\d+/)[0]))].join()");
+
+    static Task DrawerAsync(IPage page, string label) =>
+        page.Locator(".audioMenu").GetByRole(AriaRole.Button, new() { Name = label, Exact = true }).ClickAsync();
+
+    /// <summary>
+    /// Recitor 1 chosen in the audio menu recites from the selected word's aya; next, previous,
+    /// pause and play (it resumes), repeat, rewind, fast forward and stop act; the highlight moves
+    /// aya after aya, into page 5 and the recitor's second file, fetched when reached.
+    /// </summary>
+    [Fact]
+    public async Task Recitation_FromTheChosenRecitor_ControlsAct_FollowsAyaAfterAyaIntoTheNextPageAndFile()
+    {
+        var page = await app.OpenAsync("4/");
+        try
+        {
+            await page.Locator("#p_4 .aid_20").First.ClickAsync();
+            await page.ClickAsync(".bottomMenu img[src*='play_menu']");
+            await page.ClickAsync(".audioMenu .mud-select");
+            await page.ClickAsync(".mud-popover-open .mud-list-item:has-text('recitor1')");
+            await DrawerAsync(page, "من الآية المحددة");
+            await PlayingAsync(page, 20, 20000);
+            Assert.True(File.Exists(Path.Combine(Downloads, "recitor1_001.wav")));
+            // Stopped, then played again from the same aya, it goes on.
+            await DrawerAsync(page, "إيقاف");
+            await DrawerAsync(page, "من الآية المحددة");
+            await PlayingAsync(page, 21, 4000);
+
+            // An aya lasts 2 s: next comes sooner, previous goes back.
+            await DrawerAsync(page, "الآية التالية");
+            await PlayingAsync(page, 22, 1200);
+            await DrawerAsync(page, "الآية السابقة");
+            await PlayingAsync(page, 21, 1200);
+            Assert.Equal("aid_21", await HighlightedAsync(page));
+
+            await DrawerAsync(page, "إيقاف مؤقت");
+            await Task.Delay(2500);
+            Assert.Equal("aid_21", await HighlightedAsync(page));
+            await DrawerAsync(page, "تشغيل");
+            var seen = await PlayingAsync(page, 22, 4000);
+
+            // Repeat and rewind, 1 s into an aya, go back to its start: the next one comes late,
+            // after aya 23 the first aya of the second file, on page 5.
+            await Task.Delay(1000);
+            await DrawerAsync(page, "إعادة الآية");
+            var next = await PlayingAsync(page, 23, 6000);
+            Assert.InRange((next - seen).TotalSeconds, 2.6, 4.6);
+            await Task.Delay(1000);
+            await DrawerAsync(page, "ترجيع");
+            Assert.InRange((await PlayingAsync(page, 24, 15000) - next).TotalSeconds, 2.6, 15);
+            Assert.Equal("aid_24", await HighlightedAsync(page));
+            var box = await page.Locator("#p_5 .aid_24").First.BoundingBoxAsync();
+            Assert.InRange(box.Y, 0, 860 - box.Height);
+            Assert.True(File.Exists(Path.Combine(Downloads, "recitor1_002.wav")));
+
+            // Rewound to the aya's start, fast forward steps 3 s, into the next aya; after stop
+            // nothing moves.
+            await DrawerAsync(page, "ترجيع");
+            await DrawerAsync(page, "تقديم");
+            await PlayingAsync(page, 25, 1500);
+            await DrawerAsync(page, "إيقاف");
+            var stopped = await HighlightedAsync(page);
+            await Task.Delay(2500);
+            Assert.Equal(stopped, await HighlightedAsync(page));
+        }
+        finally
+        {
+            await page.Context.CloseAsync();
+        }
+    }
+
+    /// <summary>
+    /// With the default recitor's file not yet local, play queues it in the downloads manager
+    /// (message and cancel button), which fetches it from the audio server into the cache folder
+    /// and drops it; then al-Fatiha's first aya plays.
+    /// </summary>
+    [Fact]
+    public async Task AudioDownload_ShowsInTheManager_FetchesTheFileIntoTheCache_ThenPlays()
+    {
+        foreach (var file in Directory.GetFiles(Downloads, "*recitor2_*"))
+            File.Delete(file);
+        var page = await app.OpenAsync();
+        try
+        {
+            await page.WaitForSelectorAsync(".dwManager", new() { State = WaitForSelectorState.Attached });
+            // Records every state the manager shows, however briefly.
+            await page.EvaluateAsync(@"() => {
+                window.dwSeen = [];
+                const dw = document.querySelector('.dwManager');
+                new MutationObserver(() => window.dwSeen.push(dw.innerText.trim() + (dw.querySelector('.DonwloadButtons-Cancel') ? ' [cancel]' : '')))
+                    .observe(dw, { subtree: true, childList: true, characterData: true });
+            }");
+            await page.ClickAsync(".contextualMenu [title='تشغيل']");
+            await PlayingAsync(page, 1, 20000);
+            Assert.Contains("جارٍ تحميل الملف الصوتي ... [cancel]", await page.EvaluateAsync<string[]>("() => window.dwSeen"));
+            Assert.Equal(0, await page.Locator(".dwManager .DonwloadButtons-Cancel").CountAsync());
+            Assert.Equal(File.ReadAllBytes(Path.Combine(AppFixture.RepoRoot, "stubs", "server", "audio", "recitor2", "recitor2_001.wav")),
+                File.ReadAllBytes(Path.Combine(Downloads, "recitor2_001.wav")));
+            Assert.False(File.Exists(Path.Combine(Downloads, "_recitor2_001.wav")));
+            await page.ClickAsync(".contextualMenu [title='إيقاف']");
+        }
+        finally
+        {
+            await page.Context.CloseAsync();
+        }
+    }
+
+    /// <summary>
+    /// The host stands in for Android, so the start checks the version in the background; the
+    /// help drawer shows that version from stubs/server/version.json, opens the edition's
+    /// description and the certificate, and its manual check tells of the newer version again.
+    /// </summary>
+    [Fact]
+    public async Task HelpDrawer_OpensBothDialogs_AndTellsOfTheNewerVersion()
+    {
+        using var versions = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppFixture.RepoRoot, "stubs", "server", "version.json")));
+        var android = versions.RootElement.EnumerateArray().Single(z => z.GetProperty("Platform").GetString() == "Android");
+        var newer = "يتوفر إصدار جديد: " + android.GetProperty("VersionName").GetString();
+        var page = await app.OpenAsync();
+        try
+        {
+            var snackbar = page.Locator(".mud-snackbar");
+            await snackbar.Filter(new() { HasText = newer }).WaitForAsync(new() { Timeout = 20000 });
+            await snackbar.Locator("button").ClickAsync();
+            await snackbar.WaitForAsync(new() { State = WaitForSelectorState.Detached });
+
+            await page.ClickAsync(".bottomMenu img[src*='help.svg']");
+            var drawer = page.Locator(".helpMenu");
+            await drawer.GetByText("آخر إصدار: " + android.GetProperty("VersionName").GetString()).WaitForAsync();
+            Assert.Contains(android.GetProperty("Message").GetString(), await drawer.InnerTextAsync());
+
+            await drawer.GetByText("التعريف بالمصحف المحمدي الرقمي").ClickAsync();
+            await page.Locator(".mud-dialog").GetByText("التعريف بالمصحف المحمدي الرقمي").First.WaitForAsync();
+            await page.ClickAsync(".mud-dialog .mud-button-close");
+            await page.Locator(".mud-dialog").WaitForAsync(new() { State = WaitForSelectorState.Detached });
+            await drawer.GetByText("الشهادة").ClickAsync();
+            var certificate = page.Locator(".mud-dialog img[src*='attestation']");
+            await certificate.WaitForAsync();
+            Assert.True(await certificate.EvaluateAsync<bool>("img => img.complete && img.naturalWidth > 0"));
+            await page.ClickAsync(".mud-dialog .mud-button-close");
+            await page.Locator(".mud-dialog").WaitForAsync(new() { State = WaitForSelectorState.Detached });
+
+            await drawer.GetByText("التحقق من وجود إصدار جديد").ClickAsync();
+            await snackbar.Filter(new() { HasText = newer }).WaitForAsync();
+        }
+        finally
+        {
+            await page.Context.CloseAsync();
+        }
+    }
+
+    /// <summary>
+    /// The floating menu plays from the first visible aya, steps to the next and stops; its last
+    /// button turns the selection handles on (words can be selected as text) and off.
+    /// </summary>
+    [Fact]
+    public async Task ContextualMenu_AudioControlsAct_AndItsButtonTogglesTheSelectionHandles()
+    {
+        var page = await app.OpenAsync("3/");
+        try
+        {
+            await page.WaitForFunctionAsync("() => lastReported.pageNum == 3");
+            await page.ClickAsync(".contextualMenu [title='من أول آية ظاهرة']");
+            await page.WaitForSelectorAsync("#p_3 .currentAudioAya", new() { State = WaitForSelectorState.Attached, Timeout = 20000 });
+            var first = int.Parse((await HighlightedAsync(page)).Substring(4));
+            await page.ClickAsync(".contextualMenu [title='الآية التالية']");
+            await PlayingAsync(page, first + 1, 1200);
+            await page.ClickAsync(".contextualMenu [title='إيقاف']");
+            await Task.Delay(2500);
+            Assert.Equal($"aid_{first + 1}", await HighlightedAsync(page));
+
+            async Task<string> SelectByDragAsync()
+            {
+                var from = await page.Locator("#p_3 .aid_9").Nth(0).BoundingBoxAsync();
+                var to = await page.Locator("#p_3 .aid_9").Nth(2).BoundingBoxAsync();
+                await page.Mouse.MoveAsync(from.X + from.Width - 2, from.Y + from.Height / 2);
+                await page.Mouse.DownAsync();
+                await page.Mouse.MoveAsync(to.X + 2, to.Y + to.Height / 2, new() { Steps = 5 });
+                await page.Mouse.UpAsync();
+                return await page.EvaluateAsync<string>("() => window.getSelection().toString().trim()");
+            }
+            await page.ClickAsync("#toggleSelectors");
+            await page.WaitForSelectorAsync("body.selectorsOn");
+            Assert.NotEqual("", await SelectByDragAsync());
+            await page.ClickAsync("#toggleSelectors");
+            await page.WaitForSelectorAsync("body:not(.selectorsOn)");
+            Assert.Equal("", await SelectByDragAsync());
+        }
+        finally
+        {
+            await page.Context.CloseAsync();
+        }
+    }
+}
