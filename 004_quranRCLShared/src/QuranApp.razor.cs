@@ -675,9 +675,9 @@ namespace quranRCL.Shared
             {
                 var marks = MarksManager.GetPageMarks(pagesList);
                 Logger.LogInformation("marks:" + marks);
-                // An empty string means no marks fall on the loaded pages, and the JS call is
-                // skipped.
-                if (marks != "") { await JS.InvokeVoidAsync("BL_setMarks", marks); }
+                // An empty string means no marks fall on the loaded pages; the call still clears
+                // a mark just deleted or cleared.
+                await JS.InvokeVoidAsync("BL_setMarks", marks);
             }
             catch (Exception ex)
             {
