@@ -54,6 +54,8 @@ public sealed class AppFixture : IAsyncLifetime
         app = Process.Start(info);
         app.BeginOutputReadLine();
         using var http = new HttpClient();
+        // The host page is served only to a request that accepts HTML, as a browser's does.
+        http.DefaultRequestHeaders.Accept.ParseAdd("text/html");
         for (var i = 0; i < 300; i++)
         {
             try
