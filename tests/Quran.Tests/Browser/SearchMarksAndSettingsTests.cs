@@ -73,6 +73,7 @@ public class SearchMarksAndSettingsTests
         Assert.Contains("الصفحة 4", await results.First.InnerTextAsync());
         await results.First.ClickAsync();
         await page.WaitForFunctionAsync(InView, "#p_4 .aid_22.toHighlight");
+        await page.Context.CloseAsync();
     }
 
     /// <summary>
