@@ -153,14 +153,11 @@ function BL_setGotoParam(pageNum, startVal, endVal, pagesCount, elementToGetPosi
 }
 
 // Finishes the waiting jump once the pages of its window are in: scrolls the target (or its page
-// when the target is not there) to the top and applies the highlight class.
+// when the target is not there) to the top and applies the highlight class. Then gives the
+// words rendered since the highlights and marks they should have.
 function BL_ListPagesHasRendered() {
-    if (pendingGoto != null) {
+    if (pendingGoto != null && gotoWindowRendered()) {
         var g = pendingGoto;
-        // With fewer pages than the window, the window reaches before page 1 and after the last.
-        for (var p = Math.max(gotoStartVal, 1); p <= Math.min(gotoEndVal, gotoPagesCount); p++) {
-            if (!isPageRendered(p)) return applyPendingPageHeight();
-        }
         pendingGoto = null;
         positionShown = true;
         var target = document.querySelector(g.selector) || document.getElementById("p_" + g.pageNum);
@@ -176,7 +173,16 @@ function BL_ListPagesHasRendered() {
     for (var cls in appliedHighlights) {
         document.querySelectorAll("." + appliedHighlights[cls]).forEach(function (el) { el.classList.add(cls); });
     }
+    applyMarks();
     applyPendingPageHeight();
+}
+
+function gotoWindowRendered() {
+    // With fewer pages than the window, the window reaches before page 1 and after the last.
+    for (var p = Math.max(gotoStartVal, 1); p <= Math.min(gotoEndVal, gotoPagesCount); p++) {
+        if (!isPageRendered(p)) return false;
+    }
+    return true;
 }
 
 function BL_removeElementStyleByClass(elementClass, cssClass) {
@@ -219,8 +225,12 @@ function applyPendingPageHeight() {
 
 // ---- marks ----
 
+// Marks to show, by word id; words rendered later get theirs too.
+var marksByWord = {};
+
 // marks: "wordId;title,wordId;title" for the loaded pages; replaces the marks shown.
 function BL_setMarks(marks) {
+    marksByWord = {};
     document.querySelectorAll(".quranMark").forEach(function (el) {
         el.classList.remove("quranMark");
         el.removeAttribute("data-mark");
@@ -232,10 +242,17 @@ function BL_setMarks(marks) {
 }
 
 function BL_updateMark(wordId, title) {
-    document.querySelectorAll(".wid_" + wordId + ":not(.suraTitle)").forEach(function (el) {
-        el.classList.add("quranMark");
-        el.setAttribute("data-mark", title);
-    });
+    marksByWord[wordId] = title;
+    applyMarks();
+}
+
+function applyMarks() {
+    for (var wordId in marksByWord) {
+        document.querySelectorAll(".wid_" + wordId + ":not(.suraTitle)").forEach(function (el) {
+            el.classList.add("quranMark");
+            el.setAttribute("data-mark", marksByWord[wordId]);
+        });
+    }
 }
 
 // ---- top bar and menus ----
