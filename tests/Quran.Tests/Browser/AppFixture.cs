@@ -58,7 +58,7 @@ public sealed class AppFixture : IAsyncLifetime
         {
             try
             {
-                if ((await http.GetAsync(Url)).IsSuccessStatusCode)
+                if ((await http.GetAsync(Url + "_framework/blazor.webview.js")).IsSuccessStatusCode)
                     return;
             }
             catch (HttpRequestException) { }
