@@ -106,7 +106,7 @@ public class ReadingAndListsTests
     [Fact]
     public async Task SuratList_FiltersByNameOrNumber_AndAClickGoesToTheHighlightedTitle()
     {
-        var page = await OpenListAsync(fixture, "sowar_list.svg", ">> text=/سورة البقرة/");
+        var page = await OpenListAsync(fixture, "sowar_list.svg", ">> text=/البقرة/");
         var items = page.Locator(".listModal .tab-list .mud-typography-subtitle1");
         Assert.Equal(2, await items.CountAsync());
         await page.FillAsync(".listModal input", "الفاتحة");
@@ -124,7 +124,7 @@ public class ReadingAndListsTests
     [Fact]
     public async Task AyaDialog_StepsByTenWithinTheSura_AndGoJumpsToTheHighlightedAya()
     {
-        var page = await OpenListAsync(fixture, "sowar_list.svg", ">> text=/سورة البقرة/");
+        var page = await OpenListAsync(fixture, "sowar_list.svg", ">> text=/البقرة/");
         await page.Locator(".listModal img[src$='aya_go.svg']").Nth(1).ClickAsync();
         var dialog = page.Locator(".mud-dialog");
         await Assertions.Expect(dialog).ToContainTextAsync("عدد آياتها 24");
