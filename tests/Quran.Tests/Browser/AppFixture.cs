@@ -60,7 +60,7 @@ public sealed class AppFixture : IAsyncLifetime
         {
             try
             {
-                if ((await http.GetAsync(Url + "_framework/blazor.webview.js")).IsSuccessStatusCode)
+                if ((await http.GetAsync(Url)).IsSuccessStatusCode)
                     return;
             }
             catch (HttpRequestException) { }
