@@ -485,8 +485,8 @@ namespace quranRCL.Shared
                     {
                         // The script-font service call takes no exact-word flag, so whole-word
                         // filtering for that mode happens here: an aya is kept only when every key
-                        // appears with a space on both sides in AyaContent.
-                        if (!i.AyaContent.Contains(" " + key + " "))
+                        // appears as a space-delimited word in AyaContent, as in the ranking below.
+                        if (!(" " + i.AyaContent + " ").Contains(" " + key + " "))
                         {
                             exactMatch = false;
                         }

@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.Logging;
 using Microsoft.JSInterop;
 using MudBlazor;
 using quranRCL.Components;
@@ -17,6 +18,7 @@ public partial class HelpMenu : ComponentBase
     [Inject] private IVersionCheckService VersionCheckService { get; set; }
     [Inject] private ISnackbar Snackbar { get; set; }
     [Inject] private IJSRuntime JS { get; set; }
+    [Inject] private ILogger<HelpMenu> Logger { get; set; }
 
     private bool open = false;
     private Anchor anchor = Anchor.Right;
@@ -47,10 +49,18 @@ public partial class HelpMenu : ComponentBase
     private Task OpenAttestation() => DialogService.ShowAsync<DialogAttestation>("", dialogOptions);
 
     /// <summary>
-    /// The service tells the reader, through the snackbar, whether a newer version exists.
+    /// The service tells the reader, through the snackbar, whether a newer version exists. A
+    /// failed check is logged, as QuranApp's background check does.
     /// </summary>
     private async Task CheckVersion()
     {
-        checkedVersion = await VersionCheckService.CheckLatestVersionAsync(Snackbar, true);
+        try
+        {
+            checkedVersion = await VersionCheckService.CheckLatestVersionAsync(Snackbar, true);
+        }
+        catch (Exception ex)
+        {
+            Logger.LogError(ex, "Version check failed: " + ex.Message);
+        }
     }
 }

@@ -100,6 +100,7 @@ namespace quranRCL.Shared.AudioPlayer
         public async Task<IAyaAudioDTO> getAyaAudioDTO(int mushafId, int recitorId, int ayaId)
         {
             int selectedindex = getFileIndexForAyaById(recitorId, ayaId);
+            if (selectedindex < 0) return null;
             // First tries any cached part of this reciter that already holds the verse, avoiding a
             // fetch.
             var z = PartsAudioDataList.Where(x =>  x.Value.RecitorId == recitorId && x.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId ).FirstOrDefault() != null).FirstOrDefault();
@@ -118,10 +119,10 @@ namespace quranRCL.Shared.AudioPlayer
         private int getFileIndexForAyaById(int recitorId, int ayaId)
         {
             // Picks the last audio file whose first verse is at or before ayaId; needs
-            // GetRecitorData for this reciter beforehand, and Max throws when no file qualifies.
+            // GetRecitorData for this reciter beforehand; -1 when no file qualifies.
             var selectedindex = RecitorsDataList[recitorId].AudioFileDTOList
                 .Select((z, index) => new { aya = z, index }).
-                Where(z => z.aya.AyaTxtId <= ayaId).Max(r => r.index);
+                Where(z => z.aya.AyaTxtId <= ayaId).Select(r => r.index).DefaultIfEmpty(-1).Max();
             logger.LogInformation($"getFileIndexForAyaById ayaId={ayaId} selectedindex={selectedindex}");
             return selectedindex;
         }

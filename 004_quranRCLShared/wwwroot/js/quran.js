@@ -20,7 +20,7 @@ var appliedHighlights = {};
 var lastReported = { wordID: -1, pageNum: -1 };
 var scrollTimer = null;
 var selectedWordEl = null;
-var autoScroll = { speed: 0, frame: 0, last: 0, rest: 0 };
+var autoScroll = { speed: 0, frame: 0, last: 0, rest: 0, paused: false };
 
 function callDotNet(method, ...args) {
     if (dotNetListPageHelper == null) return;
@@ -83,15 +83,16 @@ function ayaNumbersOf(wordEl) {
     return { ayaNum: classNumber(before, "an_") + 1, ayaTxtId: classNumber(before, "atid_") + 1 };
 }
 
-// The first word whose box reaches below the top of the window, with its page. An unloaded
-// page or the cover in view gives word 0.
+// The first word whose box reaches more than a pixel below the top of the window, with its
+// page: a word scrolled to the top may sit a fraction of a pixel lower, and the line above it is
+// not seen. An unloaded page or the cover in view gives word 0.
 function firstVisibleWord() {
     var pages = document.querySelectorAll("#content .page");
-    // Pages are stacked in order: find the first one whose bottom is below the top edge.
+    // Pages are stacked in order: find the first one whose bottom is more than a pixel below the top edge.
     var lo = 0, hi = pages.length - 1, first = -1;
     while (lo <= hi) {
         var mid = (lo + hi) >> 1;
-        if (pages[mid].getBoundingClientRect().bottom > 0) { first = mid; hi = mid - 1; } else lo = mid + 1;
+        if (pages[mid].getBoundingClientRect().bottom > 1) { first = mid; hi = mid - 1; } else lo = mid + 1;
     }
     if (first < 0) return null;
     for (var i = first; i < pages.length; i++) {
@@ -99,7 +100,7 @@ function firstVisibleWord() {
         if (!isPageRendered(pageNum) || pageNum <= 1) return { el: null, wordID: 0, pageNum: pageNum };
         var words = pages[i].querySelectorAll(".word[class*='wid_']");
         for (var j = 0; j < words.length; j++) {
-            if (words[j].getBoundingClientRect().bottom > 0) return { el: words[j], wordID: classNumber(words[j], "wid_"), pageNum: pageNum };
+            if (words[j].getBoundingClientRect().bottom > 1) return { el: words[j], wordID: classNumber(words[j], "wid_"), pageNum: pageNum };
         }
     }
     return null;
@@ -293,11 +294,13 @@ function BL_hideScrollMenu() {
 
 // ---- reading auto-scroll ----
 
-// speed 1..120 moves the page down by speed * 2 pixels a second; 0 stops it.
+// speed 1..120 moves the page down by speed * 2 pixels a second; 0 stops it. A speed change
+// ("up", "down") while paused keeps the new speed and leaves the page still until "play".
 function BL_updateReadingSpeed(speed, state) {
+    if (state != "up" && state != "down") autoScroll.paused = state == "pause";
     autoScroll.speed = speed;
     cancelAnimationFrame(autoScroll.frame);
-    if (speed <= 0) return;
+    if (speed <= 0 || autoScroll.paused) return;
     autoScroll.last = 0;
     autoScroll.frame = requestAnimationFrame(autoScrollStep);
 }

@@ -75,6 +75,12 @@ public sealed class AppFixture : IAsyncLifetime
         app.WaitForExit();
     }
 
+    /// <summary>
+    /// Sends a signal (STOP, CONT, TERM) to the audio and version server that stubs/start.sh started.
+    /// </summary>
+    public void SignalServer(string signal) =>
+        Process.Start("bash", new[] { "-c", $"kill -{signal} $(pgrep -P {app.Id} python3)" }).WaitForExit();
+
     public async Task RestartAppAsync()
     {
         StopApp();

@@ -36,7 +36,8 @@ public class AudioAndHelpTests
         page.Locator(".audioMenu").GetByRole(AriaRole.Button, new() { Name = label, Exact = true }).ClickAsync();
 
     /// <summary>
-    /// Recitor 1 chosen in the audio menu recites from the selected word's aya; next, previous,
+    /// With no word selected, playing from the selected aya does nothing; recitor 1 chosen in the
+    /// audio menu recites from the selected word's aya; next, previous,
     /// pause and play (it resumes), repeat, rewind, fast forward and stop act; the highlight moves
     /// aya after aya, into page 5 and the recitor's second file, fetched when reached.
     /// </summary>
@@ -46,6 +47,14 @@ public class AudioAndHelpTests
         var page = await app.OpenAsync("4/");
         try
         {
+            // With no word selected, nothing plays and the program goes on.
+            var other = page.Locator("#p_4 .aid_22").First;
+            await other.ClickAsync();
+            await other.ClickAsync();
+            await page.ClickAsync(".contextualMenu [title='من الآية المحددة']");
+            await Task.Delay(1500);
+            Assert.Equal("", await HighlightedAsync(page));
+
             await page.Locator("#p_4 .aid_20").First.ClickAsync();
             await page.ClickAsync(".bottomMenu img[src*='play_menu']");
             await page.ClickAsync(".audioMenu .mud-select");
@@ -104,7 +113,8 @@ public class AudioAndHelpTests
     /// <summary>
     /// With the default recitor's file not yet local, play queues it in the downloads manager
     /// (message and cancel button), which fetches it from the audio server into the cache folder
-    /// and drops it; then al-Fatiha's first aya plays.
+    /// and drops it; then al-Fatiha's first aya plays. A download started from the open audio menu
+    /// is cancelled there.
     /// </summary>
     [Fact]
     public async Task AudioDownload_ShowsInTheManager_FetchesTheFileIntoTheCache_ThenPlays()
@@ -130,6 +140,25 @@ public class AudioAndHelpTests
                 File.ReadAllBytes(Path.Combine(Downloads, "recitor2_001.wav")));
             Assert.False(File.Exists(Path.Combine(Downloads, "_recitor2_001.wav")));
             await page.ClickAsync(".contextualMenu [title='إيقاف']");
+            await page.Context.CloseAsync();
+
+            // Started from the open audio menu while the server holds the file back, a download
+            // shows above the menu and is cancelled there.
+            File.Delete(Path.Combine(Downloads, "recitor2_001.wav"));
+            page = await app.OpenAsync();
+            await page.ClickAsync(".bottomMenu img[src*='play_menu']");
+            app.SignalServer("STOP");
+            try
+            {
+                await DrawerAsync(page, "من أول آية ظاهرة");
+                await page.ClickAsync(".dwManager .DonwloadButtons-Cancel");
+            }
+            finally
+            {
+                app.SignalServer("CONT");
+            }
+            await page.WaitForFunctionAsync("() => document.querySelector('.dwManager').innerText.trim() == ''");
+            Assert.False(File.Exists(Path.Combine(Downloads, "recitor2_001.wav")));
         }
         finally
         {
@@ -140,7 +169,8 @@ public class AudioAndHelpTests
     /// <summary>
     /// The host stands in for Android, so the start checks the version in the background; the
     /// help drawer shows that version from stubs/server/version.json, opens the edition's
-    /// description and the certificate, and its manual check tells of the newer version again.
+    /// description and the certificate, and its manual check tells of the newer version again, or,
+    /// with the server out of reach, leaves the page working.
     /// </summary>
     [Fact]
     public async Task HelpDrawer_OpensBothDialogs_AndTellsOfTheNewerVersion()
@@ -174,10 +204,19 @@ public class AudioAndHelpTests
 
             await drawer.GetByText("التحقق من وجود إصدار جديد").ClickAsync();
             await snackbar.Filter(new() { HasText = newer }).WaitForAsync();
+
+            // With the version server out of reach, the check fails and the page goes on working.
+            app.SignalServer("TERM");
+            await drawer.GetByText("التحقق من وجود إصدار جديد").ClickAsync();
+            await Task.Delay(1000);
+            await drawer.GetByText("الشهادة").ClickAsync();
+            await certificate.WaitForAsync();
+            Assert.False(await page.Locator("#blazor-error-ui").IsVisibleAsync());
         }
         finally
         {
             await page.Context.CloseAsync();
+            await app.RestartAppAsync();
         }
     }
 

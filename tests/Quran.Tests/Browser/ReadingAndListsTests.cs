@@ -85,9 +85,16 @@ public class ReadingAndListsTests
         var word = await stored.JsonValueAsync<string>();
         await page.CloseAsync();
 
+        // Each start shows the stored word at the top and keeps it stored.
         await fixture.RestartAppAsync();
-        page = await fixture.OpenAsync("", context);
-        await AtTopAsync(page, ".wid_" + word);
+        for (var i = 0; i < 2; i++)
+        {
+            page = await fixture.OpenAsync("", context);
+            await AtTopAsync(page, ".wid_" + word);
+            await page.WaitForTimeoutAsync(2500);
+            Assert.Equal(word, await page.EvaluateAsync<string>("() => localStorage.getItem('FirstVisibleWord')"));
+            await page.CloseAsync();
+        }
         await context.CloseAsync();
     }
 

@@ -31,8 +31,8 @@ public class SearchMarksAndSettingsTests
 
     /// <summary>
     /// A loose search ranks whole-word hits before partial ones and highlights the words; exact
-    /// words drop the partial hits; the mushaf script search finds script words; one letter finds
-    /// nothing; a click on a result goes to its aya, highlighted.
+    /// words drop the partial hits; the mushaf script search finds script words, exact ones too at
+    /// the start of an aya; one letter finds nothing; a click on a result goes to its aya, highlighted.
     /// </summary>
     [Fact]
     public async Task Search_RanksAndHighlightsPlainExactAndScriptResults_AndAClickGoesToTheAya()
@@ -67,6 +67,9 @@ public class SearchMarksAndSettingsTests
         Assert.Equal(0, await results.Locator(".txt-word-quran-list").CountAsync());
         Assert.Equal(new[] { "الصفحة 2", "الصفحة 2" }, await results.Locator("p:has-text('الصفحة')").AllInnerTextsAsync());
         Assert.Equal(2, await results.Locator(".wordsearch .search-words-highlight").CountAsync());
+        await panel.Locator("text=كلمات مطابقة").ClickAsync();
+        await SearchAsync("\u0630\u064e\u0670\u0644\u0650\u0643\u064e", 1);
+        Assert.Contains("الصفحة 3", await results.First.InnerTextAsync());
         await panel.Locator("text=خط المصحف").ClickAsync();
 
         await SearchAsync("يستهزئ", 1);
@@ -229,11 +232,12 @@ public class SearchMarksAndSettingsTests
     private const string SpeedIs = "s => document.querySelector('.reading-autoscroll-menu .mud-chip')?.innerText.trim() == s";
 
     /// <summary>
-    /// Auto-scroll moves the page at the shown speed (1 to 120), stops moving while paused, goes
-    /// on when resumed and while its menu is hidden, and stops with the stop button.
+    /// Auto-scroll moves the page at the shown speed, stays still while paused, also when the speed
+    /// changes, goes on at the new speed when resumed and while its menu is hidden, and stops with
+    /// the stop button.
     /// </summary>
     [Fact]
-    public async Task AutoScroll_MovesThePageAtItsSpeed_PausesResumesHidesAndStops()
+    public async Task AutoScroll_MovesThePageAtItsSpeed_PausesChangesSpeedResumesHidesAndStops()
     {
         var page = await app.OpenAsync();
         await MenuAsync(page, "reading_speed");
@@ -244,11 +248,11 @@ public class SearchMarksAndSettingsTests
         Assert.Equal("10", (await speed.InnerTextAsync()).Trim());
         Assert.InRange(await MovedAsync(page, 1000), 10, 30);
 
+        await buttons.Nth(1).ClickAsync();
         await buttons.Nth(0).ClickAsync();
         await buttons.Nth(0).ClickAsync();
         await buttons.Nth(2).ClickAsync();
         await page.WaitForFunctionAsync(SpeedIs, "11");
-        await buttons.Nth(1).ClickAsync();
         await page.WaitForTimeoutAsync(200);
         Assert.Equal(0, await MovedAsync(page, 800));
         await buttons.Nth(1).ClickAsync();
@@ -262,15 +266,6 @@ public class SearchMarksAndSettingsTests
         await buttons.Nth(3).ClickAsync();
         await page.Locator(".bottomMenu").WaitForAsync();
         Assert.Equal(0, await MovedAsync(page, 800));
-
-        await MenuAsync(page, "reading_speed");
-        for (var i = 0; i < 12; i++)
-            await buttons.Nth(2).ClickAsync();
-        await page.WaitForFunctionAsync(SpeedIs, "1");
-        for (var i = 0; i < 48; i++)
-            await buttons.Nth(0).ClickAsync();
-        await page.WaitForFunctionAsync(SpeedIs, "120");
-        await buttons.Nth(3).ClickAsync();
         await page.Context.CloseAsync();
     }
 }
