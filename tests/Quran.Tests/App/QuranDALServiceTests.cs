@@ -109,11 +109,11 @@ public class QuranDALServiceTests : IClassFixture<AppData>
     {
         var parts = await Dal.GetListPartsDTOAsync(1, 3);
 
-        Assert.Equal(new[] { "0 0 1 1", "1 1 1 2", "2 2 1 3", "3 3 1 4", "4 4 1 4", "5 5 1 5" },
+        Assert.Equal(new[] { "0 0 1 1", "1 1 1 3", "2 2 1 4", "3 3 1 4", "4 4 1 5", "5 5 1 5" },
             parts.Select(z => $"{z.AdditionalContent} {z.PartShortNum} {z.HizbNum} {z.PageNum}"));
         Assert.Contains("ٱلرَّحِيمِ", parts[0].WordsPreview);
-        Assert.Equal("بِسۡمِ ٱللَّهِ ٱلرَّحۡمَٰنِ", parts[1].WordsPreview);
-        Assert.Equal("الٓمٓ ذَٰلِكَ ٱلۡكِتَٰبُ", parts[2].WordsPreview);
+        Assert.Equal("الٓمٓ ذَٰلِكَ ٱلۡكِتَٰبُ", parts[1].WordsPreview);
+        Assert.Equal("إِنَّ ٱلَّذِينَ كَفَرُواْ", parts[2].WordsPreview);
     }
 
     [Fact]
@@ -188,9 +188,8 @@ public class QuranDALServiceTests : IClassFixture<AppData>
     /// <summary>A word takes the part of the nearest part marker before it; before the first one, part 0 of hizb 1.</summary>
     [Theory]
     [InlineData(2, 0, 1, "الفاتحة")]
-    [InlineData(19, 1, 1, "الفاتحة")]
-    [InlineData(100, 3, 1, "البقرة")]
-    [InlineData(300, 5, 1, "البقرة")]
+    [InlineData(100, 2, 1, "البقرة")]
+    [InlineData(300, 4, 1, "البقرة")]
     public async Task AdditionalWordData_GivesTheWordsPartHizbAndSura(int wordId, int part, int hizb, string sura)
     {
         var data = await Dal.GetAdditionnalWordDataDTOAsync(1, wordId);

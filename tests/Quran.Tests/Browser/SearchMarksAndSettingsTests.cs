@@ -91,12 +91,15 @@ public class SearchMarksAndSettingsTests
         var fatiha = page.Locator("#p_2 .wid_20");
         await fatiha.ClickAsync();
         await page.Locator(".topView-sura:has-text('سورة الفاتحة')").WaitForAsync();
-        var baqara = page.Locator("#p_4 .wid_120");
+        Assert.Equal("الحزب 1", await page.InnerTextAsync(".topView-hizb"));
+        Assert.Contains("ثمن 1/8", await page.InnerTextAsync(".topView-part"));
+        Assert.Equal("1/8", await page.GetAttributeAsync(".topView-part", "title"));
+        var baqara = page.Locator("#p_3 .wid_62");
         await baqara.ClickAsync();
         await page.Locator(".topView-sura:has-text('سورة البقرة')").WaitForAsync();
         Assert.Equal("الحزب 1", await page.InnerTextAsync(".topView-hizb"));
-        Assert.Contains("نصف", await page.InnerTextAsync(".topView-part"));
-        Assert.Equal("4/8", await page.GetAttributeAsync(".topView-part", "title"));
+        Assert.Contains("ربع 1/4", await page.InnerTextAsync(".topView-part"));
+        Assert.Equal("2/8", await page.GetAttributeAsync(".topView-part", "title"));
         Assert.Equal(1, await page.Locator(".selectedWord").CountAsync());
 
         await page.ClickAsync("#copyButton", new() { Force = true });
