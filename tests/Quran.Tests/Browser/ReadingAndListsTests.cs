@@ -69,7 +69,8 @@ public class ReadingAndListsTests
         await page.WaitForSelectorAsync("#p_3 .snum_2");
         Assert.Equal(1, await page.Locator("#p_5 .emptyPage").CountAsync());
 
-        for (var i = 0; i < 60 && await page.Locator("#p_5 .wid_389").CountAsync() == 0; i++)
+        // Scrolls into page 5, some lines past its start (word 300).
+        for (var i = 0; i < 60 && await page.EvaluateAsync<int>("() => +localStorage.getItem('FirstVisibleWord')") < 300; i++)
         {
             await page.Mouse.WheelAsync(0, 400);
             await page.WaitForTimeoutAsync(150);
