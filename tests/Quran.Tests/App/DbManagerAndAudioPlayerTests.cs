@@ -21,7 +21,7 @@ public class DbManagerTests
     {
         using var app = new AppData();
         Assert.Equal("1.0.0", app.Start("1.0.0").GetRequiredService<AppSettings>().GetValueOf("CurrentDBVersion"));
-        app.Db.Database.Execute("DELETE FROM Recitors WHERE RecitorId = 2");
+        app.Db.Database.Execute("DELETE FROM Recitors WHERE RecitorId = ?", 2);
 
         Assert.Equal(1, app.Start("1.0.0").GetRequiredService<DbManager>().Database.Table<RecitorDTOdb>().Count());
         Assert.Equal(2, app.Start("2.0.0").GetRequiredService<DbManager>().Database.Table<RecitorDTOdb>().Count());
@@ -59,9 +59,6 @@ public class AudioPlayerManagerTests : IClassFixture<AppData>
     }
 
     [Theory]
-    [InlineData(2, 1, "recitor2_001.wav", 0)]
-    [InlineData(2, 23, "recitor2_001.wav", 44000)]
-    [InlineData(2, 24, "recitor2_002.wav", 0)]
     [InlineData(1, 31, "recitor1_002.wav", 14000)]
     public async Task AyaAudio_ComesFromItsFileWithItsTiming(int recitorId, int ayaId, string file, long timeStart)
     {

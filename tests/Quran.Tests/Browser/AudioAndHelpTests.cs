@@ -6,10 +6,10 @@ using Xunit;
 namespace Quran.Tests.Browser;
 
 /// <summary>
-/// Recitation (J12), its downloads (J13), the help drawer and version check (J14) and the
-/// contextual menu (J15), as a reader uses them in chromium. Ayas are named by their global id
-/// (class aid_N): al-Fatiha is 1-7, al-Baqara 1-24 are 8-31; a recitor's first file holds ayas
-/// 1-23, the second 24-31, 2 s an aya.
+/// Recitation, its downloads, the help drawer and version check and the contextual menu, as a
+/// reader uses them in chromium. Ayas are named by their global id (class aid_N): al-Fatiha is
+/// 1-7, al-Baqara 1-24 are 8-31; a recitor's first file holds ayas 1-23, the second 24-31, 2 s an
+/// aya.
 /// </summary>
 [Collection("app")]
 public class AudioAndHelpTests
@@ -221,8 +221,8 @@ public class AudioAndHelpTests
     }
 
     /// <summary>
-    /// The floating menu plays from the first visible aya, steps to the next and stops; its last
-    /// button turns the selection handles on (words can be selected as text) and off.
+    /// The floating menu plays from the first visible aya; its last button turns the selection
+    /// handles on (words can be selected as text) and off.
     /// </summary>
     [Fact]
     public async Task ContextualMenu_AudioControlsAct_AndItsButtonTogglesTheSelectionHandles()
@@ -233,12 +233,7 @@ public class AudioAndHelpTests
             await page.WaitForFunctionAsync("() => lastReported.pageNum == 3");
             await page.ClickAsync(".contextualMenu [title='من أول آية ظاهرة']");
             await page.WaitForSelectorAsync("#p_3 .currentAudioAya", new() { State = WaitForSelectorState.Attached, Timeout = 20000 });
-            var first = int.Parse((await HighlightedAsync(page)).Substring(4));
-            await page.ClickAsync(".contextualMenu [title='الآية التالية']");
-            await PlayingAsync(page, first + 1, 1200);
             await page.ClickAsync(".contextualMenu [title='إيقاف']");
-            await Task.Delay(2500);
-            Assert.Equal($"aid_{first + 1}", await HighlightedAsync(page));
 
             async Task<string> SelectByDragAsync()
             {

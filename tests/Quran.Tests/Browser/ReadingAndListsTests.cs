@@ -6,7 +6,7 @@ namespace Quran.Tests.Browser;
 
 /// <summary>
 /// The reader's start, reading and resuming, the pages, suras, aya and ahzab lists, and the log
-/// file (J1-J6, J16), run in chromium on the program started by AppFixture.
+/// file, run in chromium on the program started by AppFixture.
 /// </summary>
 [Collection("app")]
 public class ReadingAndListsTests

@@ -5,8 +5,8 @@ using IPage = Microsoft.Playwright.IPage;
 namespace Quran.Tests.Browser;
 
 /// <summary>
-/// Search (J7), word selection (J8), bookmarks (J9), display settings (J10) and reading
-/// auto-scroll (J11), used in chromium as a reader uses them.
+/// Search, word selection, bookmarks, display settings and reading auto-scroll, used in
+/// chromium as a reader uses them.
 /// </summary>
 [Collection("app")]
 public class SearchMarksAndSettingsTests

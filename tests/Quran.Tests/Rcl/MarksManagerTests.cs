@@ -6,7 +6,7 @@ using quranRCL.Shared.Managers;
 namespace Quran.Tests.Rcl;
 
 /// <summary>
-/// Bookmarks (J9) through MarksManager: ids, the marks string sent to the pages, update, rename,
+/// Bookmarks through MarksManager: ids, the marks string sent to the pages, update, rename,
 /// delete, and what a later start reads back from storage.
 /// </summary>
 public class MarksManagerTests

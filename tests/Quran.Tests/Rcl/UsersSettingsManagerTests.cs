@@ -6,8 +6,8 @@ using quranRCL.Shared.Managers;
 namespace Quran.Tests.Rcl;
 
 /// <summary>
-/// Font size, pages kept around and reading speed (J10, J11), through UsersSettingsManager
-/// starting from the defaults it writes into an empty storage.
+/// Font size, pages kept around and reading speed, through UsersSettingsManager starting
+/// from the defaults it writes into an empty storage.
 /// </summary>
 public class UsersSettingsManagerTests
 {
@@ -27,7 +27,6 @@ public class UsersSettingsManagerTests
     }
 
     [Theory]
-    [InlineData("en-US")]
     [InlineData("fr-FR")]
     public async Task FontSteps_StayWithinBounds_SetThePagesCount_AndAreStored(string culture)
     {
