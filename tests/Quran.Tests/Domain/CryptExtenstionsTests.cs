@@ -19,7 +19,7 @@ public class CryptExtenstionsTests
 
     [Theory]
     [InlineData(286, 81803)]
-    public void IntEncrypt_GivesTheStoredNumber_AndIntDecryptReadsItBack_UpToItsBound(int n, int stored)
+    public void IntEncrypt_GivesTheStoredNumber_AndIntDecryptReadsItBack(int n, int stored)
     {
         Assert.Equal(stored, n.IntEncrypt());
         Assert.Equal(n, stored.IntDecrypt());
@@ -27,7 +27,7 @@ public class CryptExtenstionsTests
 
     [Theory]
     [InlineData(46000L, 2116000007L)]
-    public void LongEncrypt_GivesTheStoredNumber_AndLongDecryptReadsItBack_UpToItsBound(long ms, long stored)
+    public void LongEncrypt_GivesTheStoredNumber_AndLongDecryptReadsItBack(long ms, long stored)
     {
         Assert.Equal(stored, ms.LongEncrypt());
         Assert.Equal(ms, stored.LongDecrypt());
