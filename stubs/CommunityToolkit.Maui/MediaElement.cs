@@ -2,7 +2,6 @@
 // opens a local WAV file and plays it by the clock (Position moves, nothing sounds).
 using System.Diagnostics;
 using System.Text;
-using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Core.Primitives;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;
@@ -18,7 +17,7 @@ public class MediaSource
     public static implicit operator MediaSource(string path) => new MediaSource(path);
 }
 
-public class MediaElement : View, IMediaElement
+public class MediaElement : View
 {
     readonly Stopwatch clock = new Stopwatch();
     IDispatcherTimer timer;
@@ -68,20 +67,15 @@ public class MediaElement : View, IMediaElement
         {
             Duration = ReadWavDuration(source.Path);
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             SetState(MediaElementState.Failed);
-            MediaFailed?.Invoke(this, new MediaFailedEventArgs(ex.Message));
+            MediaFailed?.Invoke(this, new MediaFailedEventArgs());
             return;
         }
         MediaOpened?.Invoke(this, EventArgs.Empty);
         if (CurrentState == MediaElementState.Opening)
-        {
-            if (ShouldAutoPlay)
-                Play();
-            else
-                SetState(MediaElementState.Stopped);
-        }
+            SetState(MediaElementState.Stopped);
     }
 
     /// <summary>
@@ -138,20 +132,20 @@ public class MediaElement : View, IMediaElement
         timer?.Stop();
         startPosition = TimeSpan.Zero;
         SetState(MediaElementState.Stopped);
-        PositionChanged?.Invoke(this, new MediaPositionChangedEventArgs(Position));
+        PositionChanged?.Invoke(this, new MediaPositionChangedEventArgs());
     }
 
     public void SeekTo(TimeSpan position)
     {
         startPosition = position < TimeSpan.Zero ? TimeSpan.Zero : position < Duration ? position : Duration;
         clock.Restart();
-        PositionChanged?.Invoke(this, new MediaPositionChangedEventArgs(Position));
+        PositionChanged?.Invoke(this, new MediaPositionChangedEventArgs());
     }
 
     void Tick()
     {
         var position = Position;
-        PositionChanged?.Invoke(this, new MediaPositionChangedEventArgs(position));
+        PositionChanged?.Invoke(this, new MediaPositionChangedEventArgs());
         if (position >= Duration)
         {
             timer.Stop();
@@ -163,10 +157,9 @@ public class MediaElement : View, IMediaElement
 
     void SetState(MediaElementState state)
     {
-        var previous = CurrentState;
-        if (previous == state)
+        if (CurrentState == state)
             return;
         CurrentState = state;
-        StateChanged?.Invoke(this, new MediaStateChangedEventArgs(previous, state));
+        StateChanged?.Invoke(this, new MediaStateChangedEventArgs());
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for CommunityToolkit.Maui.Core's media types: IMediaElement, MediaElementState and the event args MainPage reads.
+// Stand-in for CommunityToolkit.Maui.Core's media types: IMediaElement, MediaElementState and the event args of MainPage's handlers.
 namespace CommunityToolkit.Maui.Core
 {
     public interface IMediaElement
@@ -21,27 +21,13 @@ namespace CommunityToolkit.Maui.Core.Primitives
 
     public class MediaPositionChangedEventArgs : EventArgs
     {
-        public MediaPositionChangedEventArgs(TimeSpan position) => Position = position;
-
-        public TimeSpan Position { get; }
     }
 
     public class MediaStateChangedEventArgs : EventArgs
     {
-        public MediaStateChangedEventArgs(MediaElementState previousState, MediaElementState newState)
-        {
-            PreviousState = previousState;
-            NewState = newState;
-        }
-
-        public MediaElementState PreviousState { get; }
-        public MediaElementState NewState { get; }
     }
 
     public class MediaFailedEventArgs : EventArgs
     {
-        public MediaFailedEventArgs(string errorMessage) => ErrorMessage = errorMessage;
-
-        public string ErrorMessage { get; }
     }
 }

@@ -6,15 +6,8 @@ namespace CommunityToolkit.Maui.Behaviors;
 
 public class StatusBarBehavior : Behavior<Page>
 {
-    public static readonly BindableProperty StatusBarColorProperty =
-        BindableProperty.Create(nameof(StatusBarColor), typeof(Color), typeof(StatusBarBehavior), Colors.Transparent);
-
     /// <summary>
     /// There is no status bar here; the colour is only held.
     /// </summary>
-    public Color StatusBarColor
-    {
-        get => (Color)GetValue(StatusBarColorProperty);
-        set => SetValue(StatusBarColorProperty, value);
-    }
+    public Color StatusBarColor { get; set; }
 }

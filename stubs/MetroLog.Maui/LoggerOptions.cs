@@ -5,13 +5,13 @@ namespace MetroLog
 {
     public class LoggerOptions
     {
-        public LogLevel MinLevel { get; set; } = LogLevel.Information;
-        public LogLevel MaxLevel { get; set; } = LogLevel.Critical;
+        public LogLevel MinLevel { get; set; }
+        public LogLevel MaxLevel { get; set; }
     }
 
     public class InMemoryLoggerOptions : LoggerOptions
     {
-        public int MaxLines { get; set; } = 1024;
+        public int MaxLines { get; set; }
     }
 
     public class StreamingFileLoggerOptions : LoggerOptions

@@ -57,11 +57,6 @@ namespace MetroLog
 
         public InMemoryLoggerProvider(InMemoryLoggerOptions options) : base(options) => maxLines = options.MaxLines;
 
-        public string[] Lines
-        {
-            get { lock (lines) return lines.ToArray(); }
-        }
-
         protected override void Write(string line)
         {
             lock (lines)

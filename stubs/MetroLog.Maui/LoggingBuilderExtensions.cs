@@ -10,9 +10,7 @@ namespace MetroLog.MicrosoftExtensions
         {
             var options = new InMemoryLoggerOptions();
             configure(options);
-            var provider = new InMemoryLoggerProvider(options);
-            builder.Services.AddSingleton(provider);
-            builder.AddProvider(provider);
+            builder.AddProvider(new InMemoryLoggerProvider(options));
             builder.AddFilter<InMemoryLoggerProvider>(null, options.MinLevel);
             return builder;
         }

@@ -1,7 +1,6 @@
-// Stand-in for Microsoft.AspNetCore.Components.WebView.Maui's BlazorWebView, RootComponent and RootComponentsCollection:
+// Stand-in for Microsoft.AspNetCore.Components.WebView.Maui's BlazorWebView and RootComponent:
 // when its page is shown it serves the host page on a loopback address (QURAN_URL, default http://127.0.0.1:5180)
 // for a browser to open, and runs the RootComponents there through a WebViewManager per page load.
-using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Components;
@@ -49,7 +48,7 @@ public class BlazorWebView : View
 
     public string HostPage { get; set; }
 
-    public RootComponentsCollection RootComponents { get; } = new RootComponentsCollection();
+    public List<RootComponent> RootComponents { get; } = new List<RootComponent>();
 
     void Start()
     {
@@ -115,10 +114,6 @@ public class BlazorWebView : View
             await manager.Dispatcher.InvokeAsync(() => manager.AddRootComponentAsync(rootComponent.ComponentType, rootComponent.Selector, ParameterView.Empty));
         await manager.RunAsync(context.RequestAborted);
     }
-}
-
-public class RootComponentsCollection : ObservableCollection<RootComponent>
-{
 }
 
 public class RootComponent

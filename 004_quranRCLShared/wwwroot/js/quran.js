@@ -365,13 +365,6 @@ document.addEventListener("click", function (e) {
         text = selectedWordEl.textContent;
     }
     if (text == "") return;
-    navigator.clipboard.writeText(text).catch(function () {
-        var area = document.createElement("textarea");
-        area.value = text;
-        document.body.appendChild(area);
-        area.select();
-        document.execCommand("copy");
-        area.remove();
-    });
+    navigator.clipboard.writeText(text);
     logToDotNet("copied " + text.length + " characters");
 });

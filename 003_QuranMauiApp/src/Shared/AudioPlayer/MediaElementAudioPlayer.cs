@@ -69,12 +69,6 @@ namespace QuranMauiApp.Shared.AudioPlayer
                 case MediaEvent.OnMediaFailed:
                     OnFailed?.Invoke();
                     break;
-                case MediaEvent.OnPositionChanged:
-                    RaiseOnStep(position);
-                    break;
-                case MediaEvent.OnPositionSeeked:
-                    RaiseOnSeek();
-                    break;
                 case MediaEvent.OnAyaStart:
                     currentIndex = e.Index;
                     RaiseOnAyaStart(e.AyaId, e.Index);
