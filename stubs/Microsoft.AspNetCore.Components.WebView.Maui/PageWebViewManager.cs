@@ -33,15 +33,17 @@ class PageWebViewManager : WebViewManager
     }
 
     /// <summary>
-    /// Once the page has gone, a JS call still made (components disposing) is answered as failed, as
-    /// a web view answers it, so that disposing the page's scope does not wait for it forever.
+    /// Once the page has gone, a JS call still made (components disposing, a storage write under
+    /// way) is answered as done with no value: disposing the page's scope does not wait for it
+    /// forever, and a write that a device's web view, living as long as the app, would have made
+    /// does not end the program.
     /// </summary>
     protected override void SendMessage(string message)
     {
         if (outgoing.Writer.TryWrite(message) || !message.StartsWith("__bwv:[\"BeginInvokeJS\","))
             return;
         var handle = JsonDocument.Parse(message.Substring(6)).RootElement[1].GetInt64();
-        Task.Run(() => MessageReceived(appBaseUri, $"__bwv:[\"EndInvokeJS\",{handle},false,\"[{handle},false,\\\"The page has gone.\\\"]\"]"));
+        Task.Run(() => MessageReceived(appBaseUri, $"__bwv:[\"EndInvokeJS\",{handle},true,\"[{handle},true,null]\"]"));
     }
 
     /// <summary>

@@ -88,15 +88,27 @@ public sealed class AppFixture : IAsyncLifetime
     }
 
     /// <summary>
+    /// The lines of the program's log files (MetroLog's in the app-data folder).
+    /// </summary>
+    public string ReadLog() => string.Concat(Directory.GetFiles(Path.Combine(AppData, "files", "MetroLogs"))
+        .Select(f => new StreamReader(new FileStream(f, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)).ReadToEnd()));
+
+    /// <summary>
     /// Opens the program at path in the given browser context (a new one, with empty local
-    /// storage, when none is given) and waits until the reading pages are shown.
+    /// storage, when none is given) and waits until the reading pages are shown and, as a reader
+    /// gives it time to, the page's player has loaded the recitors' files.
     /// </summary>
     public async Task<IPage> OpenAsync(string path = "", IBrowserContext context = null)
     {
+        const string playerLoaded = "|loading Playlist items count:";
+        int PlayersLoaded() => Directory.Exists(Path.Combine(AppData, "files", "MetroLogs")) ? ReadLog().Split(playerLoaded).Length : 0;
+        var before = PlayersLoaded();
         context ??= await Browser.NewContextAsync(new() { ViewportSize = new() { Width = 420, Height = 860 } });
         var page = await context.NewPageAsync();
         await page.GotoAsync(Url + path);
         await page.WaitForSelectorAsync(".pageContainer #p_1", new() { Timeout = 60000 });
+        for (var i = 0; i < 300 && PlayersLoaded() == before; i++)
+            await Task.Delay(100);
         return page;
     }
 }

@@ -176,8 +176,7 @@ public class ReadingAndListsTests
     {
         var page = await fixture.OpenAsync();
         await page.Context.CloseAsync();
-        var log = string.Concat(Directory.GetFiles(Path.Combine(fixture.AppData, "files", "MetroLogs"))
-            .Select(f => new StreamReader(new FileStream(f, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)).ReadToEnd()));
+        var log = fixture.ReadLog();
         Assert.Contains("|Information|QuranMauiApp.Data.DbManager|DbManager is started.", log);
         Assert.Contains("|Information|QuranMauiApp.Data.DbManager|New db 1.0.0 has been saved to local storage.", log);
         Assert.Contains("|Information|quranRCL.Shared.QuranApp|QuranApp OnInitializedAsync started. pagescount:5", log);

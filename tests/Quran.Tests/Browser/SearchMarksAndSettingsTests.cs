@@ -145,6 +145,8 @@ public class SearchMarksAndSettingsTests
         await page.WaitForTimeoutAsync(1000);
         await PickAsync("save_mark", "حفظ");
         await onPage4.WaitForAsync();
+        // The marks are written to local storage after they are shown.
+        await page.WaitForFunctionAsync("() => JSON.parse(JSON.parse(localStorage.getItem('Mark')) || '[]').filter(m => m.PageNum > 0).length == 2");
 
         await page.ReloadAsync();
         await onPage2.WaitForAsync(new() { State = WaitForSelectorState.Attached, Timeout = 60000 });
@@ -220,6 +222,7 @@ public class SearchMarksAndSettingsTests
         await BodyColourAsync("rgb(16, 3, 0)");
         await page.Locator(".colorPickerDialog button").First.ClickAsync();
         await page.Locator(".colorPickerDialog").WaitForAsync(new() { State = WaitForSelectorState.Detached });
+        await page.WaitForFunctionAsync("() => localStorage.getItem('UsersSettings').includes('#100300')");
 
         await page.ReloadAsync();
         await BodyColourAsync("rgb(16, 3, 0)");
