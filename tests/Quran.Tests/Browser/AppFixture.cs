@@ -87,11 +87,17 @@ public sealed class AppFixture : IAsyncLifetime
         await StartAppAsync();
     }
 
+    string LogFolder => Path.Combine(AppData, "files", "MetroLogs");
+
     /// <summary>
     /// The lines of the program's log files (MetroLog's in the app-data folder).
     /// </summary>
-    public string ReadLog() => string.Concat(Directory.GetFiles(Path.Combine(AppData, "files", "MetroLogs"))
-        .Select(f => new StreamReader(new FileStream(f, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)).ReadToEnd()));
+    public string ReadLog() => string.Concat(Directory.GetFiles(LogFolder)
+        .Select(f =>
+        {
+            using var reader = new StreamReader(new FileStream(f, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+            return reader.ReadToEnd();
+        }));
 
     /// <summary>
     /// Opens the program at path in the given browser context (a new one, with empty local
@@ -101,7 +107,7 @@ public sealed class AppFixture : IAsyncLifetime
     public async Task<IPage> OpenAsync(string path = "", IBrowserContext context = null)
     {
         const string playerLoaded = "|loading Playlist items count:";
-        int PlayersLoaded() => Directory.Exists(Path.Combine(AppData, "files", "MetroLogs")) ? ReadLog().Split(playerLoaded).Length : 0;
+        int PlayersLoaded() => Directory.Exists(LogFolder) ? ReadLog().Split(playerLoaded).Length : 0;
         var before = PlayersLoaded();
         context ??= await Browser.NewContextAsync(new() { ViewportSize = new() { Width = 420, Height = 860 } });
         var page = await context.NewPageAsync();
