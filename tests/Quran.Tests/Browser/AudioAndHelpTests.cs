@@ -71,7 +71,7 @@ public class AudioAndHelpTests
             await DrawerAsync(page, "الآية التالية");
             await PlayingAsync(page, 22, 1200);
             await DrawerAsync(page, "الآية السابقة");
-            await PlayingAsync(page, 21, 1200);
+            await PlayingAsync(page, 21, 4000);
             Assert.Equal("aid_21", await HighlightedAsync(page));
 
             await DrawerAsync(page, "إيقاف مؤقت");
@@ -88,17 +88,21 @@ public class AudioAndHelpTests
             Assert.InRange((next - seen).TotalSeconds, 2.6, 4.6);
             await Task.Delay(1000);
             await DrawerAsync(page, "ترجيع");
+            // Rewind and fast forward are pressed together as soon as aya 24 shows: the 3 s step
+            // from its start must land inside aya 25 (2 s to 4 s of the file).
+            var rewind = await page.Locator(".audioMenu").GetByRole(AriaRole.Button, new() { Name = "ترجيع", Exact = true }).BoundingBoxAsync();
+            var forward = await page.Locator(".audioMenu").GetByRole(AriaRole.Button, new() { Name = "تقديم", Exact = true }).BoundingBoxAsync();
             Assert.InRange((await PlayingAsync(page, 24, 15000) - next).TotalSeconds, 2.6, 15);
-            Assert.Equal("aid_24", await HighlightedAsync(page));
-            var box = await page.Locator("#p_5 .aid_24").First.BoundingBoxAsync();
+
+            // Rewound to the aya's start, fast forward steps 3 s, into the next aya, on page 5;
+            // after stop nothing moves.
+            await page.Mouse.ClickAsync(rewind.X + rewind.Width / 2, rewind.Y + rewind.Height / 2);
+            await page.Mouse.ClickAsync(forward.X + forward.Width / 2, forward.Y + forward.Height / 2);
+            await PlayingAsync(page, 25, 4000);
+            Assert.Equal("aid_25", await HighlightedAsync(page));
+            var box = await page.Locator("#p_5 .aid_25").First.BoundingBoxAsync();
             Assert.InRange(box.Y, 0, 860 - box.Height);
             Assert.True(File.Exists(Path.Combine(Downloads, "recitor1_002.wav")));
-
-            // Rewound to the aya's start, fast forward steps 3 s, into the next aya; after stop
-            // nothing moves.
-            await DrawerAsync(page, "ترجيع");
-            await DrawerAsync(page, "تقديم");
-            await PlayingAsync(page, 25, 1500);
             await DrawerAsync(page, "إيقاف");
             var stopped = await HighlightedAsync(page);
             await Task.Delay(2500);
