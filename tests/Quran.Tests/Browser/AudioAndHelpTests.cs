@@ -67,16 +67,17 @@ public class AudioAndHelpTests
             await DrawerAsync(page, "من الآية المحددة");
             await PlayingAsync(page, 21, 4000);
 
-            // An aya lasts 2 s: next comes sooner, previous goes back.
-            await DrawerAsync(page, "الآية التالية");
-            await PlayingAsync(page, 22, 1200);
-            await DrawerAsync(page, "الآية السابقة");
-            await PlayingAsync(page, 21, 4000);
-            Assert.Equal("aid_21", await HighlightedAsync(page));
-
+            // Paused, nothing moves (an aya lasts 2 s); next and previous act even then, and
+            // play resumes.
             await DrawerAsync(page, "إيقاف مؤقت");
             await Task.Delay(2500);
             Assert.Equal("aid_21", await HighlightedAsync(page));
+            await DrawerAsync(page, "الآية التالية");
+            await PlayingAsync(page, 22, 4000);
+            await DrawerAsync(page, "الآية السابقة");
+            await PlayingAsync(page, 21, 4000);
+            Assert.Equal("aid_21", await HighlightedAsync(page));
+            await DrawerAsync(page, "إيقاف مؤقت");
             await DrawerAsync(page, "تشغيل");
             var seen = await PlayingAsync(page, 22, 4000);
 
