@@ -32,8 +32,10 @@ public class AudioAndHelpTests
     static Task<string> HighlightedAsync(IPage page) =>
         page.EvaluateAsync<string>("() => [...new Set([...document.querySelectorAll('.currentAudioAya')].map(e => e.className.match(/aid_\\d+/)[0]))].join()");
 
-    static Task DrawerAsync(IPage page, string label) =>
-        page.Locator(".audioMenu").GetByRole(AriaRole.Button, new() { Name = label, Exact = true }).ClickAsync();
+    static ILocator DrawerButton(IPage page, string label) =>
+        page.Locator(".audioMenu").GetByRole(AriaRole.Button, new() { Name = label, Exact = true });
+
+    static Task DrawerAsync(IPage page, string label) => DrawerButton(page, label).ClickAsync();
 
     /// <summary>
     /// With no word selected, playing from the selected aya does nothing; recitor 1 chosen in the
@@ -91,8 +93,8 @@ public class AudioAndHelpTests
             await DrawerAsync(page, "ترجيع");
             // Rewind and fast forward are pressed together as soon as aya 24 shows: the 3 s step
             // from its start must land inside aya 25 (2 s to 4 s of the file).
-            var rewind = await page.Locator(".audioMenu").GetByRole(AriaRole.Button, new() { Name = "ترجيع", Exact = true }).BoundingBoxAsync();
-            var forward = await page.Locator(".audioMenu").GetByRole(AriaRole.Button, new() { Name = "تقديم", Exact = true }).BoundingBoxAsync();
+            var rewind = await DrawerButton(page, "ترجيع").BoundingBoxAsync();
+            var forward = await DrawerButton(page, "تقديم").BoundingBoxAsync();
             Assert.InRange((await PlayingAsync(page, 24, 15000) - next).TotalSeconds, 2.6, 15);
 
             // Rewound to the aya's start, fast forward steps 3 s, into the next aya, on page 5;
