@@ -101,8 +101,8 @@ public sealed class AppFixture : IAsyncLifetime
 
     /// <summary>
     /// Opens the program at path in the given browser context (a new one, with empty local
-    /// storage, when none is given) and waits until the reading pages are shown and, as a reader
-    /// gives it time to, the page's player has loaded the recitors' files.
+    /// storage, when none is given) and waits until the reading pages are shown at their start
+    /// position and, as a reader gives it time to, the page's player has loaded the recitors' files.
     /// </summary>
     public async Task<IPage> OpenAsync(string path = "", IBrowserContext context = null)
     {
@@ -113,6 +113,7 @@ public sealed class AppFixture : IAsyncLifetime
         var page = await context.NewPageAsync();
         await page.GotoAsync(Url + path);
         await page.WaitForSelectorAsync(".pageContainer #p_1", new() { Timeout = 60000 });
+        await page.WaitForFunctionAsync("() => positionShown", null, new() { Timeout = 60000 });
         for (var i = 0; i < 300 && PlayersLoaded() == before; i++)
             await Task.Delay(100);
         return page;
