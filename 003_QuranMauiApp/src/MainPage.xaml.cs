@@ -218,7 +218,8 @@ namespace QuranMauiApp
         }
 
         /// <summary>
-        /// Runs on a thread-pool timer thread, not the main thread.
+        /// Runs on the main thread, where the timer's tick is posted, like the AudioAction messages
+        /// that change the verse fields.
         /// </summary>
         private async Task HandleAyaStartTimerAsync() // Timer Elapsed
         {
@@ -425,11 +426,11 @@ namespace QuranMauiApp
                 });
             });
 
-            audioPlayAyaStartTimer.Elapsed += async (sender, e) => { await HandleAyaStartTimerAsync(); };
+            audioPlayAyaStartTimer.Elapsed += (sender, e) => MainThread.BeginInvokeOnMainThread(async () => { await HandleAyaStartTimerAsync(); });
             audioPlayAyaStartTimer.Interval = refreshTime;
             // AutoReset keeps each timer polling until its handler stops it on a start or end.
             audioPlayAyaStartTimer.AutoReset = true;
-            audioPlayAyaEndTimer.Elapsed += async (sender, e) => { await HandleAyaEndTimerAsync(); };
+            audioPlayAyaEndTimer.Elapsed += (sender, e) => MainThread.BeginInvokeOnMainThread(async () => { await HandleAyaEndTimerAsync(); });
             audioPlayAyaEndTimer.Interval = refreshTime;
             audioPlayAyaEndTimer.AutoReset = true;
         }

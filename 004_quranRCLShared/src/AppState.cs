@@ -89,7 +89,7 @@ public class AppState : ComponentBase
             if (_currentPage != value)
             {
                 _currentPage = value;
-
+                new Task(async () => { await setCurrentPageAsync(value); }).Start();
             }
         }
     }

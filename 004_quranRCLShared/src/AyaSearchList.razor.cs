@@ -19,7 +19,7 @@ namespace quranRCL.Shared
     /// Search panel: debounced typing runs a ranked search of ayat, with script-font and exact-word
     /// options, a 100-item display cap and per-word highlighting.
     /// </summary>
-    public class AyaSearchList : ComponentBase
+    public class AyaSearchList : ComponentBase, IDisposable
     {
         [Inject]
         IUIEventsHandler UIEventsHandler { get; set; }
@@ -346,6 +346,7 @@ namespace quranRCL.Shared
             // The key is stored as soon as the inputs are read and before the query runs, so a
             // timer firing during this search with unchanged input is skipped.
             _lastSearchTerm = mushafFont.ToString() + exactWord.ToString() + searchTermTxt.Replace("  ", " ").Trim();
+            var searchKey = _lastSearchTerm;
             Logger.LogInformation($"getSearchResult>> params mushafFont:{mushafFont}  exactWord:{exactWord} searchTxt:{searchTermTxt} _lastSearchTerm:{_lastSearchTerm}");
             getFontSearchClass();
             // A query of one character or less after trimming runs no search and empties both
@@ -361,6 +362,9 @@ namespace quranRCL.Shared
                 StateHasChanged();
                 var da = await GetIAyaDTOs(searchTermTxt);
                 var sorted = await orderByKeyWords(da, searchTermTxt);
+                // A newer search started meanwhile; its results and flag are the ones shown.
+                if (searchKey != _lastSearchTerm)
+                    return;
                 IAyaDTOsSearchAllResult = sorted;
                 // Only the first 100 ranked results are shown; the full list is kept for
                 // showAllResults and the count message.
@@ -401,6 +405,8 @@ namespace quranRCL.Shared
             timerObj.Start();
         }
 
+        public void Dispose() => timerObj?.Dispose();
+
         private void OnUserFinish(object source, ElapsedEventArgs e)
         {
             // Timer not running on GUI thread so must invoke
@@ -430,7 +436,7 @@ namespace quranRCL.Shared
             {
                 // Each space-separated word of the script text becomes its own wordsearch block; a
                 // pair of spaces is collapsed first so it does not yield an empty block.
-                text = "<div class=\"wordsearch\">" + text.Replace("  ", " ").Replace(" ", "</div><div class=\"wordsearch\">") + "</div><d i v class=\"lastWordInPage\"></div>";
+                text = "<div class=\"wordsearch\">" + text.Replace("  ", " ").Replace(" ", "</div><div class=\"wordsearch\">") + "</div><div class=\"lastWordInPage\"></div>";
             }
 
             // Duplicate keys are dropped so the same word is not wrapped twice; empty entries from

@@ -32,9 +32,10 @@ namespace quranRCL.Shared
 
         public void ProcessError(Exception ex)
         {
-            // Keeps only the stack trace, not the message. Nothing here requests a re-render, so
-            // the div shows it on the next render.
-            ErrorMessage = ex.StackTrace;
+            // Keeps the message and the stack trace, and requests a re-render so the div shows
+            // them.
+            ErrorMessage = ex.Message + "\n" + ex.StackTrace;
+            InvokeAsync(StateHasChanged);
         }
 
         [Inject]

@@ -24,10 +24,11 @@ namespace quranRCL.Shared
         }
 
         /// <summary>
-        /// Completes without awaiting, so the flag is already true before the first render.
+        /// Yields first, so the image shows on the first render and the content on the next.
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
+            await Task.Yield();
             isLoaded = true;
         }
     }

@@ -112,10 +112,11 @@ namespace quranRCL.Shared
                 content.OpenComponent<MudButton>(11);
                 content.AddAttribute(12, "Variant", Variant.Filled);
                 content.AddAttribute(13, "Color", Color.Secondary);
-                // Cancel only flips the panel flags. Any text already typed into mark.Title stays
-                // on the Mark object in memory.
+                // Cancel flips the panel flags and rereads the list, so text typed into mark.Title
+                // is dropped.
                 content.AddAttribute(14, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
                 {
+                    GetMarks();
                     hideEditPanel = true;
                     hideListPanel = false;
                     hideAddMarkBtn = false;
@@ -269,15 +270,15 @@ namespace quranRCL.Shared
         }
         [Inject] ISnackbar snackBar { get; set; }
         /// <summary>
-        /// All three fields point at the same list instance. searchResult is reset to the
-        /// unfiltered list, so any active search text no longer filters the view after a reload.
+        /// marks and searchResultList point at the same list instance. searchResult is filtered
+        /// again with the search text, so the view still matches the search field after a reload.
         /// </summary>
         private IEnumerable<Mark> GetMarks()
         {
             // The list is reread from the manager instead of being edited locally, so the dialog
             // always shows what the manager holds after a change.
             searchResultList = MarksManager.GetMarks();
-            searchResult = searchResultList;
+            searchResult = Search1(searchTxt, searchResultList);
             marks = searchResultList;
             return marks;
         }

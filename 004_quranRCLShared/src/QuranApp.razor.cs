@@ -525,8 +525,8 @@ namespace quranRCL.Shared
             try
             {
                 Logger.LogInformation("QuranApp loadPartsSurats is started.");                
-                partsList = await QuranDALService.GetListPartsDTOAsync(mushafId,4);
-                suratList = await QuranDALService.GetListSuraDTOAsync(mushafId);
+                partsList = await QuranDALService.GetListPartsDTOAsync(AppState.Mushaf.MushafId,4);
+                suratList = await QuranDALService.GetListSuraDTOAsync(AppState.Mushaf.MushafId);
                 ahzabList = partsList.Where(z => z.PartShortNum == 0).ToList();
                 Logger.LogInformation("QuranApp loadPartsSurats is finished. Surat Count:" + suratList.Count().ToString());
                 StateHasChanged();
@@ -754,7 +754,8 @@ namespace quranRCL.Shared
         void IDisposable.Dispose()
         {
             dotNetListPageHelper?.Dispose();
-            AppState.QuranAudioPlayer.AyaAudioStarted -= OnAyaAudioStarted;
+            if (quranAudioPlayerEventsSetted)
+                AppState.QuranAudioPlayer.AyaAudioStarted -= OnAyaAudioStarted;
             _isDisposed = true;
         }
 
@@ -773,7 +774,7 @@ namespace quranRCL.Shared
             // Scrolls to the element for AyaTxtId - 1 and applies currentAudioAya to the current
             // aya. Pages after the aya's page are then preloaded.
             GotoElementAtPageNum(e.AyaAudio.PageNum, ".atid_" + (e.AyaAudio.AyaTxtId-1).ToString(), elementToGetNewClass: "aid_" + e.AyaAudio.AyaTxtId.ToString(), classToApply: "currentAudioAya");
-            StateHasChanged();
+            InvokeAsync(StateHasChanged);
             loadPagesAround(e.AyaAudio.PageNum,false);
             JS.InvokeVoidAsync("BL_ListPagesHasRendered");
         }

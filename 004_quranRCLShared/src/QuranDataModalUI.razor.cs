@@ -14,6 +14,7 @@ public partial class QuranDataModalUI : ComponentBase
     private bool open = false;
     private Anchor anchor;
     MudTabs tabs;
+    private bool activeTabPending;
 
     private string SuraTabCss;
     private string PagesTabCss;
@@ -22,6 +23,7 @@ public partial class QuranDataModalUI : ComponentBase
     private void OpenDrawer(Anchor anchor)
     {
         open = true;
+        activeTabPending = true;
         this.anchor = anchor;
     }
 
@@ -37,9 +39,13 @@ public partial class QuranDataModalUI : ComponentBase
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        // Re-applied after every render, so a tab the user picks by hand is switched back to
-        // ActiveTab on the next render.
-        SetActiveTab(ActiveTab);
+        // Applied on the render after the drawer opens, so a tab the user then picks by hand
+        // stays until the drawer is opened again.
+        if (activeTabPending)
+        {
+            activeTabPending = false;
+            SetActiveTab(ActiveTab);
+        }
     }
 
     public void SetActiveTab(Enum.UIListTabTitles activeTab)

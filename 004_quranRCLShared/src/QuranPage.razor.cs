@@ -83,7 +83,7 @@ namespace quranRCL.Shared
             // Pages 0 and 1 are never fetched from a click, so they keep the title view.
             if (!_hasContent && (pageNum > 1))
             {
-                loadPageContentAsync();
+                await loadPageContentAsync();
             }
         }
 

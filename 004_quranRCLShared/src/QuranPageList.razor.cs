@@ -74,9 +74,16 @@ namespace quranRCL.Shared
                     if (_refs[index] != null && !_isContentLoaded[index] && !_isContentLoading[index])
                     {
                         _isContentLoading[index] = true;
-                        await _refs[index].LoadContentAsync();
-                        _isContentLoaded[index] = true;
-                        _isContentLoading[index] = false;
+                        try
+                        {
+                            await _refs[index].LoadContentAsync();
+                            _isContentLoaded[index] = true;
+                        }
+                        finally
+                        {
+                            // Cleared on failure too, so a later call loads the page again.
+                            _isContentLoading[index] = false;
+                        }
                     }
                 }
             }
@@ -93,9 +100,15 @@ namespace quranRCL.Shared
                 if (_refs[index] != null && !_isContentLoaded[index] && !_isContentLoading[index])
                 {
                     _isContentLoading[index] = true;
-                    await _refs[index].LoadContentAsync();
-                    _isContentLoaded[index] = true;
-                    _isContentLoading[index] = false;
+                    try
+                    {
+                        await _refs[index].LoadContentAsync();
+                        _isContentLoaded[index] = true;
+                    }
+                    finally
+                    {
+                        _isContentLoading[index] = false;
+                    }
                 }
             }
 

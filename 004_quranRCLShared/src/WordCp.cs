@@ -15,7 +15,8 @@ namespace quranRCL.Shared
             // The classes are joined with spaces, so an empty IsLast or an unselected word leaves
             // extra spaces in the class string, which the browser ignores.
             builder.AddAttribute(1, "class", "word " + IsLast + " " + SelectedWordClass);
-            builder.AddContent(2, WordContent);
+            builder.AddAttribute(2, "ontouchend", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.TouchEventArgs>(this, ontouchend));
+            builder.AddContent(3, WordContent);
             builder.CloseElement();
         }
         [CascadingParameter]

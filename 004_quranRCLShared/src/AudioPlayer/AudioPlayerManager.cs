@@ -62,9 +62,9 @@ namespace quranRCL.Shared.AudioPlayer
 
         public async Task<IAyaAudioDTO> GetAyaAudioDataByIndex(int mushafId, int recitorId, int index)
         {
-            // Takes the first timing of the first cached part for the reciter; index and mushafId
-            // are not used, and with no cached part this throws.
-            var x = PartsAudioDataList.Where(x => x.Value.RecitorId == recitorId).FirstOrDefault().Value.AyaAudioDTOList[0];
+            // Takes the timing at the index in the first cached part for the reciter; mushafId is
+            // not used, and with no cached part or no timing at the index this gives null.
+            var x = PartsAudioDataList.Where(x => x.Value.RecitorId == recitorId).Select(x => x.Value.AyaAudioDTOList.ElementAtOrDefault(index)).FirstOrDefault();
             return x;
         }
 

@@ -227,11 +227,12 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
         }
     }
     /// <summary>
-    /// Only the download subscription is released here.
+    /// The download subscription and the JS callback reference are released here.
     /// </summary>
     void IDisposable.Dispose()
     {
         AppState.DownloadsManager.FileDownloaded -= onFileDownloaded;
+        dotNetQuranPlayerHelper?.Dispose();
     }
 
 
@@ -348,8 +349,9 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
 
     public async void Previous()
     {
-        // Stops at the first file, Id 0. It steps by file, not by aya.
-        var index = (CurrentTrack.Id - 1);
+        // Stops at the first file, Id 0, or when nothing has played yet. It steps by file, not by
+        // aya.
+        var index = ((CurrentTrack?.Id ?? 0) - 1);
         if (index <0)
         {
             return;
@@ -397,8 +399,9 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
         {
             var position = (await AudioPlayer.GetPosition()) - FastForwardStep / 1000;
             // On the web, rewinding is clamped so it never goes before the start of the current
-            // aya. At 12.5 s, inside an aya starting at 11 s, it lands on 11 s rather than 9.5 s.
-            double newPosition = position > (currentAyaAudio.TimeStart / 1000) ? position : (currentAyaAudio.TimeStart / 1000);
+            // aya, once an aya has started. At 12.5 s, inside an aya starting at 11 s, it lands on
+            // 11 s rather than 9.5 s.
+            double newPosition = currentAyaAudio == null || position > (currentAyaAudio.TimeStart / 1000) ? position : (currentAyaAudio.TimeStart / 1000);
             this.AudioPlayer.Seek(newPosition);
         }
 
@@ -537,11 +540,11 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
             StateHasChanged();
             // Hands the player the next aya's file and timing ahead of time so it can move on when
             // the current aya ends.
-            var nextAyaData = await AudioPlayerManager.GetNextAyaData(AppState.MushafId, CurrentRecitorId, ayaId);
+            var nextAyaData = await AudioPlayerManager.GetNextAyaData(AppState.MushafId, CurrentRecitorId, ayaAudio.AyaTxtId);
             var nextAyaId = nextAyaData.Item3;
             var nextIntexId = this.Playlist.Where(z => (z.RecitorId == this.CurrentRecitorId) && (z.AyaId <= nextAyaId))//who contain the minimum ayaId>= to nextAyaId
                 .Max(z => z.Id);
-            Logger.LogInformation($"AudioPlayer NextAyaData for ayaid {ayaId} is ayaId:{nextAyaData.Item3} index:{nextIntexId} timeStart:{nextAyaData.Item1} timeEnd:{nextAyaData.Item2}");
+            Logger.LogInformation($"AudioPlayer NextAyaData for ayaid {ayaAudio.AyaTxtId} is ayaId:{nextAyaData.Item3} index:{nextIntexId} timeStart:{nextAyaData.Item1} timeEnd:{nextAyaData.Item2}");
             this.AudioPlayer.setNextAyaData(nextIntexId, nextAyaData.Item1, nextAyaData.Item2, nextAyaData.Item3);
         });
     }
@@ -646,8 +649,9 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
 
     private double CalculateSeekPosition(double x)
     {
-        // The click's x is turned into a fraction of the browser width, not an absolute time.
-        return x / browserWidth;
+        // The click's x is turned into a fraction of the browser width, then into that share of
+        // the track's duration in seconds.
+        return x / browserWidth * (CurrentTrack?.Duration.TotalSeconds ?? 0);
     }
     
     private double CalculateVolume(double x)

@@ -67,8 +67,8 @@ namespace quranRCL.Shared.Classes
             if (currentString == null)
             {
                 // With no stored selection the first item becomes current; an empty stored list
-                // makes this index throw.
-                currentObjId = list[0].Id;
+                // gives 0, no selection.
+                currentObjId = list.Select(e => e.Id).FirstOrDefault();
             }
             else
             {

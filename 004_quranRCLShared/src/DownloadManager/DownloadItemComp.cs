@@ -146,6 +146,9 @@ namespace quranRCL.Shared.DownloadManager
 
         private async Task<string> startDownload()
         {
+            // A download already running is not started a second time.
+            if (downloading)
+                return "";
             downloading = true;
 
             // An empty URL is only logged; the download is still attempted and any failure lands

@@ -75,12 +75,11 @@ namespace quranRCL.Shared.DownloadManager
 
         private async void OnFileDownloadStateChanged(DownloadEventArgs args)
         {
-            // Items are matched by file name, so two queued items with the same name would be
-            // handled as the first one.
-            var itemChanged = DWQueue.Where(z => z.FileName == args.FileName).FirstOrDefault();
-            // Closing is handled before the null check; if no queued item has that name,
-            // itemChanged is null here.
-            if (args.Statut == DownloadStatut.closed)
+            // Items are matched by file name, so two queued items with the same name are handled
+            // as the latest one, the one a new request added.
+            var itemChanged = DWQueue.Where(z => z.FileName == args.FileName).LastOrDefault();
+            // Closing is handled before the null check, for an item still in the queue.
+            if (args.Statut == DownloadStatut.closed && itemChanged != null)
             {
                 itemChanged.CssClass = "hidden";
                 InvokeAsync(() =>

@@ -79,6 +79,19 @@ public class AudioPlayerManagerTests : IClassFixture<AppData>
         Assert.Equal("recitor2_001.wav", (await player.getAyaAudioDTO(1, 2, 5)).FileTitle);
     }
 
+    /// <summary>By index, the timing at that place in the recitor's loaded part; none before a part is loaded.</summary>
+    [Fact]
+    public async Task AyaAudioByIndex_IsTheTimingAtThatPlaceInTheLoadedPart()
+    {
+        await player.GetRecitorData(2);
+        Assert.Null(await player.GetAyaAudioDataByIndex(1, 2, 0));
+
+        await player.getAyaAudioDTO(1, 2, 5);
+
+        var aya = await player.GetAyaAudioDataByIndex(1, 2, 2);
+        Assert.Equal((3, 4000L), (aya.AyaTxtId, aya.TimeStart));
+    }
+
     /// <summary>The next aya may sit in the next file; after the last one the player goes back to the first.</summary>
     [Theory]
     [InlineData(5, 10000, 12000, 6)]

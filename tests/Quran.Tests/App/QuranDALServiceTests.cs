@@ -98,6 +98,7 @@ public class QuranDALServiceTests : IClassFixture<AppData>
 
         Assert.Equal(new[] { "1 الفاتحة 7 2 Makiya", "2 البقرة 24 3 Madaniya" },
             suras.Select(z => $"{z.SuraNum} {z.SuraTitle} {z.AyatCount} {z.PageNum} {z.SuraType}"));
+        Assert.Empty(await Dal.GetListSuraDTOAsync(2));
     }
 
     [Fact]
@@ -142,6 +143,7 @@ public class QuranDALServiceTests : IClassFixture<AppData>
 
         Assert.Equal(("الحمد لله رب العالمين", 2, 2, "الفاتحة"), (aya.AyaTxt, aya.AyaNum, aya.PageNum, aya.SuraTitle));
         Assert.StartsWith("ٱلۡحَمۡدُ", aya.AyaContent);
+        Assert.Empty(await Dal.GetAyatsByWordsText(2, "رب العالمين", false));
     }
 
     /// <summary>One word is looked for inside the mushaf's words, several as whole words, any of them.</summary>
@@ -214,5 +216,20 @@ public class QuranDALServiceTests : IClassFixture<AppData>
         Assert.All(data.AyaAudioDTOList, z => Assert.Equal((recitorId, file), (z.RecitorId, z.FileTitle)));
         Assert.All(data.AyaAudioDTOList, z => Assert.Equal(((z.AyaTxtId - firstAya) * 2000L, (z.AyaTxtId - firstAya + 1) * 2000L), (z.TimeStart, z.TimeEnd)));
         Assert.Equal((recitorId, partNum, lastPage), (data.RecitorId, data.PartNum, data.AyaAudioDTOList.Last().PageNum));
+    }
+
+    /// <summary>Each recitor's files lie in its own folder, so two recitors may give a file the same title.</summary>
+    [Fact]
+    public async Task AudioFileData_IsTheRecitorsOwnWhenRecitorsShareFileTitles()
+    {
+        using var shared = new AppData();
+        shared.Db.Database.Execute("UPDATE AyatAudio SET FileTitle = substr(FileTitle, ?)", "recitor1_".Length + 1);
+
+        foreach (var recitorId in new[] { 1, 2 })
+        {
+            var data = await shared.Dal.GetAudioFileDataByPartNumAndRecitor(1, recitorId, 1);
+            Assert.Equal(23, data.AyaAudioDTOList.Count);
+            Assert.All(data.AyaAudioDTOList, z => Assert.Equal((recitorId, "001.wav"), (z.RecitorId, z.FileTitle)));
+        }
     }
 }

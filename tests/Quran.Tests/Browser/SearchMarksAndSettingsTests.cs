@@ -176,6 +176,11 @@ public class SearchMarksAndSettingsTests
         await crud.Locator("input").First.FillAsync("مراجعة");
         await save.ClickAsync();
         await Row("مراجعة").WaitForAsync();
+        // A rename cancelled leaves the title as it was.
+        await Row("مراجعة").Locator("button").Nth(0).ClickAsync();
+        await crud.Locator("input").First.FillAsync("ملغاة");
+        await crud.Locator("button", new() { HasText = "إلغاء" }).ClickAsync();
+        await Row("مراجعة").WaitForAsync();
         Assert.Equal(new[] { "تلاوة", "حفظ", "مراجعة", "قيام", "ختمة" }, await titles.AllInnerTextsAsync());
 
         await Row("تلاوة").Locator("button").Nth(2).ClickAsync();

@@ -53,6 +53,7 @@ namespace QuranMauiApp.Data.Repositories
                                 )
                                 and RecitorId = ?
                         )
+                        and RecitorId = ?
                 ) as t
                 join Ayas as a on t.AyaTxtId = a.AyaTxtId
                 join Words as w on a.AyaId = w.AyaId
@@ -60,8 +61,9 @@ namespace QuranMauiApp.Data.Repositories
             WHERE w.MushafId = ?
             GROUP BY t.AyaTxtId;
             ";
-            // mushafId is bound twice: once for the marker lookup and once for the page join.
-            var model = dbManager.Database.Query<AyaAudioDTO>(sql, WordType, AdditionalContent, mushafId, recitorId, mushafId).ToList();
+            // mushafId is bound twice: once for the marker lookup and once for the page join;
+            // recitorId too, since recitors may give their files the same titles.
+            var model = dbManager.Database.Query<AyaAudioDTO>(sql, WordType, AdditionalContent, mushafId, recitorId, recitorId, mushafId).ToList();
             return new AudioFileDataDTO() 
             { 
                 PartNum= partNum,
@@ -96,8 +98,8 @@ namespace QuranMauiApp.Data.Repositories
                 GROUP BY a.FileTitle;
             ";
             var model = dbManager.Database.Query<AudioFileDTO>(sql, recitorId).ToList();
-            // A recitor with no audio rows gives an empty list, and indexing it throws.
-            var recitorName = model[0].RecitorName;
+            // A recitor with no audio rows gives an empty list and no name.
+            var recitorName = model.FirstOrDefault()?.RecitorName;
             return new RecitorDataDTO
             {
                 RecitorId = recitorId,

@@ -132,8 +132,7 @@ public class DownloadManager : Quran.Application.Shared.Common.Interfaces.IDownl
                 throw new Exception($"Error in download: {response.StatusCode}");
             }
 
-            // Without a Content-Length header, total becomes -1 and the reported progress turns
-            // negative, for example 2048 bytes read gives -204800.
+            // Without a Content-Length header, total becomes -1 and no progress is reported.
             long? total = response.Content.Headers.ContentLength ?? -1;
             using (Stream streamToReadFrom = await response.Content.ReadAsStreamAsync().ConfigureAwait(false))
             {
@@ -162,7 +161,8 @@ public class DownloadManager : Quran.Application.Shared.Common.Interfaces.IDownl
                             totalRead += read;
                             // Progress is the percentage of bytes read, for example 1024 of 4096
                             // bytes gives 25.
-                            progress?.Report((((totalRead * 1d) / ((double)total * 1d) * 100)));
+                            if (total > 0)
+                                progress?.Report((((totalRead * 1d) / ((double)total * 1d) * 100)));
                         }
                     }
                     while (isMoreToRead);
