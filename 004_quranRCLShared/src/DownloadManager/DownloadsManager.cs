@@ -131,9 +131,10 @@ namespace quranRCL.Shared.DownloadManager
                 return DownloadStatut.downloaded;
             }
 
-            // When the URL is not queued, FirstOrDefault gives the enum's default value, which
-            // passes this check only if pending is that default.
-            var itemState = DWQueue.Where(z => z.FileUrl == fileSrc).Select(z => z.Statut).FirstOrDefault();
+            // The latest entry for the URL counts, as in OnFileDownloadStateChanged. When the URL
+            // is not queued, LastOrDefault gives the enum's default value, which passes this check
+            // only if pending is that default.
+            var itemState = DWQueue.Where(z => z.FileUrl == fileSrc).Select(z => z.Statut).LastOrDefault();
             if (itemState == DownloadStatut.pending)
             {
                 return itemState;
