@@ -79,6 +79,12 @@ public class AudioAndHelpTests
             await DrawerAsync(page, "الآية السابقة");
             await PlayingAsync(page, 21, 4000);
             Assert.Equal("aid_21", await HighlightedAsync(page));
+            // The buttons pressed against the clock are pressed where they stand, so a press lands
+            // at once, however busy the page is.
+            var repeat = await DrawerButton(page, "إعادة الآية").BoundingBoxAsync();
+            var rewind = await DrawerButton(page, "ترجيع").BoundingBoxAsync();
+            var forward = await DrawerButton(page, "تقديم").BoundingBoxAsync();
+            Task PressAsync(LocatorBoundingBoxResult box) => page.Mouse.ClickAsync(box.X + box.Width / 2, box.Y + box.Height / 2);
             await DrawerAsync(page, "إيقاف مؤقت");
             await DrawerAsync(page, "تشغيل");
             var seen = await PlayingAsync(page, 22, 4000);
@@ -86,21 +92,19 @@ public class AudioAndHelpTests
             // Repeat and rewind, 1 s into an aya, go back to its start: the next one comes late,
             // after aya 23 the first aya of the second file, on page 5.
             await Task.Delay(1000);
-            await DrawerAsync(page, "إعادة الآية");
+            await PressAsync(repeat);
             var next = await PlayingAsync(page, 23, 6000);
             Assert.InRange((next - seen).TotalSeconds, 2.6, 4.6);
             await Task.Delay(1000);
-            await DrawerAsync(page, "ترجيع");
+            await PressAsync(rewind);
             // Rewind and fast forward are pressed together as soon as aya 24 shows: the 3 s step
             // from its start must land inside aya 25 (2 s to 4 s of the file).
-            var rewind = await DrawerButton(page, "ترجيع").BoundingBoxAsync();
-            var forward = await DrawerButton(page, "تقديم").BoundingBoxAsync();
             Assert.InRange((await PlayingAsync(page, 24, 15000) - next).TotalSeconds, 2.6, 15);
 
             // Rewound to the aya's start, fast forward steps 3 s, into the next aya, on page 5;
             // after stop nothing moves.
-            await page.Mouse.ClickAsync(rewind.X + rewind.Width / 2, rewind.Y + rewind.Height / 2);
-            await page.Mouse.ClickAsync(forward.X + forward.Width / 2, forward.Y + forward.Height / 2);
+            await PressAsync(rewind);
+            await PressAsync(forward);
             await PlayingAsync(page, 25, 4000);
             Assert.Equal("aid_25", await HighlightedAsync(page));
             var box = await page.Locator("#p_5 .aid_25").First.BoundingBoxAsync();
