@@ -122,6 +122,26 @@ public class AudioAndHelpTests
     }
 
     /// <summary>
+    /// A list tab picked by hand stays while a recitation goes on aya after aya behind the drawer.
+    /// </summary>
+    [Fact]
+    public async Task Lists_ATabPickedByHandStaysWhileAyasArePlayed()
+    {
+        var page = await app.OpenAsync();
+        await page.ClickAsync(".contextualMenu [title='تشغيل']");
+        await PlayingAsync(page, 1, 20000);
+        await page.ClickAsync(".bottomMenu img[src$='pages_list.svg']");
+        await page.ClickAsync(".listModal .mud-tab:has-text('السور')");
+        // The next aya's start renders the page behind the drawer again.
+        var playing = await HighlightedAsync(page);
+        await page.WaitForFunctionAsync("a => document.querySelector('.currentAudioAya') && !document.querySelector('.currentAudioAya.' + a)", playing, new() { Timeout = 4000 });
+        await page.WaitForTimeoutAsync(500);
+        Assert.Equal("السور", await page.InnerTextAsync(".listModal .mud-tab-active"));
+        await page.DispatchEventAsync(".contextualMenu [title='إيقاف']", "click");
+        await page.Context.CloseAsync();
+    }
+
+    /// <summary>
     /// With the default recitor's file not yet local, play queues it in the downloads manager
     /// (message and cancel button), which fetches it from the audio server into the cache folder
     /// and drops it; then al-Fatiha's first aya plays. A download started from the open audio menu

@@ -111,26 +111,6 @@ public class ReadingAndListsTests
         await page.Context.CloseAsync();
     }
 
-    /// <summary>
-    /// A tab picked by hand stays while a recitation goes on aya after aya behind the drawer.
-    /// </summary>
-    [Fact]
-    public async Task Lists_ATabPickedByHandStaysWhileAyasArePlayed()
-    {
-        var page = await fixture.OpenAsync();
-        await page.ClickAsync(".contextualMenu [title='تشغيل']");
-        await page.WaitForSelectorAsync(".aid_1.currentAudioAya", new() { State = WaitForSelectorState.Attached, Timeout = 20000 });
-        await page.ClickAsync(".bottomMenu img[src$='pages_list.svg']");
-        await page.ClickAsync(".listModal .mud-tab:has-text('السور')");
-        // The next aya's start renders the page behind the drawer again.
-        var playing = await page.EvaluateAsync<string>("() => document.querySelector('.currentAudioAya').className.match(/aid_\\d+/)[0]");
-        await page.WaitForFunctionAsync("a => document.querySelector('.currentAudioAya') && !document.querySelector('.currentAudioAya.' + a)", playing, new() { Timeout = 4000 });
-        await page.WaitForTimeoutAsync(500);
-        Assert.Equal("السور", await page.InnerTextAsync(".listModal .mud-tab-active"));
-        await page.DispatchEventAsync(".contextualMenu [title='إيقاف']", "click");
-        await page.Context.CloseAsync();
-    }
-
     [Fact]
     public async Task SuratList_FiltersByNameOrNumber_AndAClickGoesToTheHighlightedTitle()
     {
