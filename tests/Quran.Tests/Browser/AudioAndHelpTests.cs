@@ -29,13 +29,42 @@ public class AudioAndHelpTests
         return DateTime.Now;
     }
 
-    static Task<string> HighlightedAsync(IPage page) =>
-        page.EvaluateAsync<string>("() => [...new Set([...document.querySelectorAll('.currentAudioAya')].map(e => e.className.match(/aid_\\d+/)[0]))].join()");
+    const string Highlighted = @"[...new Set([...document.querySelectorAll('.currentAudioAya')].map(e => e.className.match(/aid_\d+/)[0]))].join()";
+
+    static Task<string> HighlightedAsync(IPage page) => page.EvaluateAsync<string>("() => " + Highlighted);
 
     static ILocator DrawerButton(IPage page, string label) =>
         page.Locator(".audioMenu").GetByRole(AriaRole.Button, new() { Name = label, Exact = true });
 
     static Task DrawerAsync(IPage page, string label) => DrawerButton(page, label).ClickAsync();
+
+    /// <summary>
+    /// Keeps in the page the time each aya is highlighted, as it happens.
+    /// </summary>
+    static Task LogAyasAsync(IPage page) => page.EvaluateAsync(@"() => {
+        window.ayaLog = []; let last = '';
+        new MutationObserver(() => {
+            const now = " + Highlighted + @";
+            if (now != last) window.ayaLog.push([last = now, performance.now()]);
+        }).observe(document.body, { subtree: true, childList: true, attributes: true, attributeFilter: ['class'] });
+    }");
+
+    /// <summary>
+    /// Waits until aya is playing, presses the audio menu's buttons from within the page the given
+    /// seconds after it was highlighted, so that no round trip to the test makes a press late, and
+    /// gives the time, in seconds of the page's clock, the aya was highlighted.
+    /// </summary>
+    static async Task<double> PressAtAsync(IPage page, int aya, double seconds, params string[] labels)
+    {
+        await PlayingAsync(page, aya, 15000);
+        var buttons = new List<IElementHandle>();
+        foreach (var label in labels)
+            buttons.Add(await DrawerButton(page, label).ElementHandleAsync());
+        return await page.EvaluateAsync<double>(@"([aid, ms, buttons]) => new Promise(done => {
+            const seen = window.ayaLog.findLast(e => e[0] == aid)[1];
+            setTimeout(() => { buttons.forEach(b => b.click()); done(seen / 1000); }, seen + ms - performance.now());
+        })", new object[] { $"aid_{aya}", seconds * 1000, buttons });
+    }
 
     /// <summary>
     /// With no word selected, playing from the selected aya does nothing; recitor 1 chosen in the
@@ -79,32 +108,20 @@ public class AudioAndHelpTests
             await DrawerAsync(page, "الآية السابقة");
             await PlayingAsync(page, 21, 4000);
             Assert.Equal("aid_21", await HighlightedAsync(page));
-            // The buttons pressed against the clock are pressed where they stand, so a press lands
-            // at once, however busy the page is.
-            var repeat = await DrawerButton(page, "إعادة الآية").BoundingBoxAsync();
-            var rewind = await DrawerButton(page, "ترجيع").BoundingBoxAsync();
-            var forward = await DrawerButton(page, "تقديم").BoundingBoxAsync();
-            Task PressAsync(LocatorBoundingBoxResult box) => page.Mouse.ClickAsync(box.X + box.Width / 2, box.Y + box.Height / 2);
+            // The buttons pressed against the clock are pressed by the page itself.
+            await LogAyasAsync(page);
             await DrawerAsync(page, "إيقاف مؤقت");
             await DrawerAsync(page, "تشغيل");
-            var seen = await PlayingAsync(page, 22, 4000);
 
             // Repeat and rewind, 1 s into an aya, go back to its start: the next one comes late,
             // after aya 23 the first aya of the second file, on page 5.
-            await Task.Delay(1000);
-            await PressAsync(repeat);
-            var next = await PlayingAsync(page, 23, 6000);
-            Assert.InRange((next - seen).TotalSeconds, 2.6, 4.6);
-            await Task.Delay(1000);
-            await PressAsync(rewind);
-            // Rewind and fast forward are pressed together as soon as aya 24 shows: the 3 s step
-            // from its start must land inside aya 25 (2 s to 4 s of the file).
-            Assert.InRange((await PlayingAsync(page, 24, 15000) - next).TotalSeconds, 2.6, 15);
-
-            // Rewound to the aya's start, fast forward steps 3 s, into the next aya, on page 5;
+            var seen = await PressAtAsync(page, 22, 1, "إعادة الآية");
+            var next = await PressAtAsync(page, 23, 1, "ترجيع");
+            Assert.InRange(next - seen, 2.6, 4.6);
+            // Rewind and fast forward are pressed together as soon as aya 24 shows: rewound to
+            // its start, the 3 s step must land inside aya 25 (2 s to 4 s of the file), on page 5;
             // after stop nothing moves.
-            await PressAsync(rewind);
-            await PressAsync(forward);
+            Assert.InRange(await PressAtAsync(page, 24, 0, "ترجيع", "تقديم") - next, 2.6, 15);
             await PlayingAsync(page, 25, 4000);
             Assert.Equal("aid_25", await HighlightedAsync(page));
             var box = await page.Locator("#p_5 .aid_25").First.BoundingBoxAsync();
