@@ -21,13 +21,10 @@ public class AudioAndHelpTests
     string Downloads => Path.Combine(app.AppData, "cache", "Downloads");
 
     /// <summary>
-    /// Waits until aya is the one highlighted as playing and gives the time it was seen.
+    /// Waits until aya is the one highlighted as playing.
     /// </summary>
-    static async Task<DateTime> PlayingAsync(IPage page, int aya, int timeout = 10000)
-    {
-        await page.WaitForSelectorAsync($".aid_{aya}.currentAudioAya", new() { State = WaitForSelectorState.Attached, Timeout = timeout });
-        return DateTime.Now;
-    }
+    static Task PlayingAsync(IPage page, int aya, int timeout = 10000) =>
+        page.WaitForSelectorAsync($".aid_{aya}.currentAudioAya", new() { State = WaitForSelectorState.Attached, Timeout = timeout });
 
     const string Highlighted = @"[...new Set([...document.querySelectorAll('.currentAudioAya')].map(e => e.className.match(/aid_\d+/)[0]))].join()";
 
