@@ -148,7 +148,7 @@ public class AudioAndHelpTests
         await page.ClickAsync(".listModal .mud-tab:has-text('السور')");
         // The next aya's start renders the page behind the drawer again.
         var playing = await HighlightedAsync(page);
-        await page.WaitForFunctionAsync("a => document.querySelector('.currentAudioAya') && !document.querySelector('.currentAudioAya.' + a)", playing, new() { Timeout = 4000 });
+        await page.WaitForFunctionAsync("a => !['', a].includes(" + Highlighted + ")", playing, new() { Timeout = 4000 });
         await page.WaitForTimeoutAsync(500);
         Assert.Equal("السور", await page.InnerTextAsync(".listModal .mud-tab-active"));
         await page.DispatchEventAsync(".contextualMenu [title='إيقاف']", "click");
