@@ -17,10 +17,7 @@ public interface IDownloadManager
     /// </summary>
     Task<string> DownloadAsync(string file, string url, IProgress<double> progress = null, CancellationToken token = default, bool cancelIfFileExists = true);
     void UseCustomHttpClient(HttpClient client);
-    /// <summary>
-    /// Returns void despite the Async name, so callers cannot await the delete.
-    /// </summary>
-    void DeleteAsync(string file);
+    void Delete(string file);
 
     string[] GetAllDownloadedFiles();
 

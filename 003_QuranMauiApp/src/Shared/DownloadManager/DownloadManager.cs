@@ -63,7 +63,7 @@ public class DownloadManager : Quran.Application.Shared.Common.Interfaces.IDownl
     /// <summary>
     /// Delete Song file from download folder.
     /// </summary>
-    public void DeleteAsync(string file)
+    public void Delete(string file)
     {
         logger.LogInformation($"Delete file {file} is started ");
         var destinationFile = Path.Combine(DownloadPath, file);
