@@ -5,12 +5,10 @@ namespace Quran.Application.Shared.Common.Models;
 
 /// <summary>
 /// العلامات
+/// A stored bookmark, pointing at a word and keeping a preview of the words from there.
 /// </summary>
 public class Mark : IMark
 {
-    /// <summary>
-    /// A stored bookmark, pointing at a word and keeping a preview of the words from there.
-    /// </summary>
     public int MarkId { get; set; }
     public string Title { get; set; }
     public DateTime DateUpdate { get; set; }

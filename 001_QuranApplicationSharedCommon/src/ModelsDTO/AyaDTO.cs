@@ -4,13 +4,11 @@ using Quran.Domain.Entities;
 
 /// <summary>
 /// اي القرآن
+/// Carries a verse with its chapter, page and first word; the same members appear again on
+/// AyaSearchResultDTO.
 /// </summary>
 public class AyaDTO : IAyaDTO
 {
-    /// <summary>
-    /// Carries a verse with its chapter, page and first word; the same members appear again on
-    /// AyaSearchResultDTO.
-    /// </summary>
     public int AyaId { get; set; }
     public int AyaNum { get; set; }
     public int SuraNum { get; set; }

@@ -3,13 +3,11 @@ using Quran.Application.Shared.Common.Interfaces;
 using Quran.Domain.Entities;
 /// <summary>
 /// اي القرآن
+/// Has the full IAyaDTO shape, so a search hit can be passed wherever a plain verse is
+/// expected.
 /// </summary>
 public class AyaSearchResultDTO : IAyaSearchResultDTO, IAyaDTO
 {
-    /// <summary>
-    /// Has the full IAyaDTO shape, so a search hit can be passed wherever a plain verse is
-    /// expected.
-    /// </summary>
     public int AyaId { get; set; }
     public int AyaNum { get; set; }
     public int SuraNum { get; set; }

@@ -5,12 +5,10 @@ namespace Quran.Application.Shared.Common.ModelsDTO;
 
 /// <summary>
 /// اسم السورة
+/// Describes a chapter, where it starts by word and page, and its verse count.
 /// </summary>
 public class SuraDTO : ISuraDTO
 {
-    /// <summary>
-    /// Describes a chapter, where it starts by word and page, and its verse count.
-    /// </summary>
     public int SuraId { get; set; }
     public int WordId { get; set; }
     public string SuraTitle { get; set; }
