@@ -32,9 +32,8 @@ public struct WordStruct
 
     public override string ToString()
     {
-        int tempPartNum = PartNum;
         // PartNum is printed twice, raw and as its position within the hizb from
         // GetTomonNumFromGlobalPartsNumber.
-        return "WordContent: " + WordContent + "; WordData: " + WordData + "; WordType: " + Enum.GetName(typeof(WordTypeEnum), WordType) + "; PageNum: " + PageNum + "; SuraNum: " + SuraNum + "; AyaNum: " + AyaNum + "; WordOrder: " + WordOrder + "; PartNum: " + PartNum + " " + tempPartNum.GetTomonNumFromGlobalPartsNumber() + "; ";
+        return "WordContent: " + WordContent + "; WordData: " + WordData + "; WordType: " + Enum.GetName(typeof(WordTypeEnum), WordType) + "; PageNum: " + PageNum + "; SuraNum: " + SuraNum + "; AyaNum: " + AyaNum + "; WordOrder: " + WordOrder + "; PartNum: " + PartNum + " " + PartNum.GetTomonNumFromGlobalPartsNumber() + "; ";
     }
 }

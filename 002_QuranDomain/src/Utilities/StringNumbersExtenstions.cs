@@ -83,9 +83,7 @@ public static class StringNumbersExtenstions
     public static string GetLongPartTxt(this int partnum)
     {
         string tempPartTxt = "";
-        // The post-increment has no effect, because the switch uses the old value and partnum is
-        // never read afterwards.
-        switch (partnum++)
+        switch (partnum)
         {
             // 0 is the last eighth, as with GetTomonNumFromGlobalPartsNumber; quarters and the
             // half get their own labels.

@@ -64,7 +64,7 @@ public abstract class SettingsAbstract
     {
         // Treats an empty dictionary as not loaded and reads the file again; a file that really is
         // empty is therefore read on every call.
-        if (Data.Count() == 0)
+        if (Data.Count == 0)
             Load();
 
         if (Data.TryGetValue(key, out string? value))
@@ -80,7 +80,7 @@ public abstract class SettingsAbstract
     /// </summary>
     public void SetValueOf(string key, string value)
     {
-        if (Data.Count() == 0)
+        if (Data.Count == 0)
             Load();
 
         if (!Data.ContainsKey(key))
@@ -151,7 +151,7 @@ public abstract class SettingsAbstract
         // The old dictionary is replaced as a whole, so keys that are not in the file are lost.
         Data = tempData;
 
-        Logger.LogInformation($"Loading stored values from {FileName} is finished count:{Data.Count()}");
+        Logger.LogInformation($"Loading stored values from {FileName} is finished count:{Data.Count}");
 
     }
 
