@@ -20,11 +20,11 @@ public static class QuranPageExtensions
         string suraTitle = "";
         string suraNum = "";
         string ayaNum = "";
-        string tomonNum = "";
-        string tomonAyahs = "";
+        string ayaTxtIdClass = "";
+        string tomonNumClass = "";
         string tawba = "";
         bool tawbaFirstWordFound = false;
-        string quranPageWordsInvisible = "";
+        string quranPageWordsContent = "";
 
 
         // Words must be loaded and in reading order; a null Words collection throws.
@@ -44,7 +44,7 @@ public static class QuranPageExtensions
             {
                 // Page-number tokens are emitted empty, so only their position and classes are
                 // kept.
-                quranPageWordsInvisible = quranPageWordsInvisible + "‖‖‖word " + lastWordInPage + "‖\n";
+                quranPageWordsContent = quranPageWordsContent + "‖‖‖word " + lastWordInPage + "‖\n";
             }
             else
             {
@@ -55,7 +55,7 @@ public static class QuranPageExtensions
                 if (w.WordType != SuratTitle && lastWordType == SuratTitle && suraNum != "")
                 {
                     // The block takes the WordId of the word that follows the title.
-                    quranPageWordsInvisible += "‖‖‖word lastWordInLine‖\n" + w.WordId + "‖‖" + suraNum + "‖word wid_" + w.WordId + " suraTitle suraBlock snum_" + suraNum + "‖" + suraTitle + "\n";
+                    quranPageWordsContent += "‖‖‖word lastWordInLine‖\n" + w.WordId + "‖‖" + suraNum + "‖word wid_" + w.WordId + " suraTitle suraBlock snum_" + suraNum + "‖" + suraTitle + "\n";
                     suraTitle = "";
                     suraNum = "";
                 }
@@ -69,7 +69,7 @@ public static class QuranPageExtensions
                 {
                     // An end-of-line marker does not reset lastWordType, so a title split across
                     // lines stays one block.
-                    quranPageWordsInvisible = quranPageWordsInvisible + "‖‖‖classLineEnd‖\n";
+                    quranPageWordsContent = quranPageWordsContent + "‖‖‖classLineEnd‖\n";
                 }
                 else
                 {
@@ -95,14 +95,14 @@ public static class QuranPageExtensions
                             break;
                         case Part:
                             wordClass = "tomon";
-                            tomonAyahs = @"tn_" + w.AdditionalContent;
+                            tomonNumClass = @"tn_" + w.AdditionalContent;
                             break;
                         case AyaNum:
                             wordClass = "aya";
                             ayaNum = "an_" + w.AdditionalContent;
                             // Needs w.Aya.AyaTxt to be loaded; a null value throws here for
                             // aya-number tokens.
-                            tomonNum = @"atid_" + w.Aya.AyaTxt.AyaTxtId;
+                            ayaTxtIdClass = @"atid_" + w.Aya.AyaTxt.AyaTxtId;
                             break;
                         case Sajda:
                             wordClass = "sajda";
@@ -112,20 +112,20 @@ public static class QuranPageExtensions
                             break;
                     }
 
-                    quranPageWordsInvisible += w.WordId + "‖" + w.Aya.AyaId + "‖‖word wid_" + w.WordId + " " + ayaNum + " " + tomonAyahs + " " + wordClass + " aid_" + w.Aya.AyaId + " " + tomonNum + " " + tawba + "‖" + w.ContentTxt + "\n";
+                    quranPageWordsContent += w.WordId + "‖" + w.Aya.AyaId + "‖‖word wid_" + w.WordId + " " + ayaNum + " " + tomonNumClass + " " + wordClass + " aid_" + w.Aya.AyaId + " " + ayaTxtIdClass + " " + tawba + "‖" + w.ContentTxt + "\n";
 
                     // These per-word classes are cleared after each word, while wordClass and
                     // tawba are set again on every word.
                     ayaNum = "";
-                    tomonNum = "";
-                    tomonAyahs = "";
+                    ayaTxtIdClass = "";
+                    tomonNumClass = "";
 
                 }
             }
 
         }
 
-        return quranPageWordsInvisible;
+        return quranPageWordsContent;
     }
 
     /// <summary>
@@ -140,11 +140,11 @@ public static class QuranPageExtensions
         string suraTitle = "";
         string suraNum = "";
         string ayaNum = "";
-        string tomonNum = "";
-        string tomonAyahs = "";
+        string ayaTxtIdClass = "";
+        string tomonNumClass = "";
         string tawba = "";
         bool tawbaFirstWordFound = false;
-        string quranPageWordsInvisible = "";
+        string quranPageWordsContent = "";
 
 
         foreach (Word w in quranPage.Words)
@@ -159,7 +159,7 @@ public static class QuranPageExtensions
 
             if (w.WordType == PageNum)
             {
-                quranPageWordsInvisible = quranPageWordsInvisible + "<div class=\"word " + lastWordInPage + "\"></div>";
+                quranPageWordsContent = quranPageWordsContent + "<div class=\"word " + lastWordInPage + "\"></div>";
             }
             else
             {
@@ -168,7 +168,7 @@ public static class QuranPageExtensions
                 {
                     // Here the title block also takes the WordId of the next word, unlike in
                     // getPartPreview.
-                    quranPageWordsInvisible += "<div class=\"word lastWordInLine\"></div>" + "<div class=\"word wid_" + w.WordId + " suraTitle suraBlock snum_" + suraNum + "\">" + suraTitle + "</div>";
+                    quranPageWordsContent += "<div class=\"word lastWordInLine\"></div>" + "<div class=\"word wid_" + w.WordId + " suraTitle suraBlock snum_" + suraNum + "\">" + suraTitle + "</div>";
                     suraTitle = "";
                     suraNum = "";
                 }
@@ -180,7 +180,7 @@ public static class QuranPageExtensions
                 }
                 else if (w.WordType == EndLine)
                 {
-                    quranPageWordsInvisible = quranPageWordsInvisible + "<div class=\"classLineEnd\"></div>";
+                    quranPageWordsContent = quranPageWordsContent + "<div class=\"classLineEnd\"></div>";
                 }
                 else
                 {
@@ -203,12 +203,12 @@ public static class QuranPageExtensions
                             break;
                         case Part:
                             wordClass = "tomon";
-                            tomonAyahs = @"tn_" + w.AdditionalContent;
+                            tomonNumClass = @"tn_" + w.AdditionalContent;
                             break;
                         case AyaNum:
                             wordClass = "aya";
                             ayaNum = "an_" + w.AdditionalContent;
-                            tomonNum = @"atid_" + w.Aya.AyaTxt.AyaTxtId;
+                            ayaTxtIdClass = @"atid_" + w.Aya.AyaTxt.AyaTxtId;
                             break;
                         case Sajda:
                             wordClass = "sajda";
@@ -218,16 +218,16 @@ public static class QuranPageExtensions
                             break;
                     }
 
-                    quranPageWordsInvisible += "<div class=\"word wid_" + w.WordId + " " + ayaNum + " " + tomonAyahs + " " + wordClass + " aid_" + w.Aya.AyaId + " " + tomonNum + " " + tawba + "\">" + w.ContentTxt + "</div>";
+                    quranPageWordsContent += "<div class=\"word wid_" + w.WordId + " " + ayaNum + " " + tomonNumClass + " " + wordClass + " aid_" + w.Aya.AyaId + " " + ayaTxtIdClass + " " + tawba + "\">" + w.ContentTxt + "</div>";
 
                     ayaNum = "";
-                    tomonNum = "";
-                    tomonAyahs = "";
+                    ayaTxtIdClass = "";
+                    tomonNumClass = "";
                 }
             }
 
         }
 
-        return quranPageWordsInvisible;
+        return quranPageWordsContent;
     }
 }
