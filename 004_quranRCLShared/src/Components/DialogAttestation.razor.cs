@@ -8,7 +8,7 @@ namespace quranRCL.Components
     /// Dialog content that shows the certificate image in a scrollable panel. It is meant to be
     /// opened through MudBlazor's dialog service, which supplies MudDialog.
     /// </summary>
-    public class  DialogAttestation   : ComponentBase
+    public class DialogAttestation : ComponentBase
     {
         [CascadingParameter] private IMudDialogInstance MudDialog { get; set; }
 
