@@ -1,8 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Quran.Application.Shared.Common.Interfaces;
 using System;
-using System.IO.Pipes;
-using System.Net.Http.Json;
 
 namespace quranRCL.Shared.AudioPlayer
 {
@@ -85,7 +83,7 @@ namespace quranRCL.Shared.AudioPlayer
                 case AudioPlayerUIActions.RepeatCurrentAya:
                     if (eventType == Enum.UIEventType.Click)
                     {
-                        ((QuranAudioPlayer)quranAudioPlayer).RepeatCurrentAya();
+                        quranAudioPlayer.RepeatCurrentAya();
                     }
                     break;
             }
