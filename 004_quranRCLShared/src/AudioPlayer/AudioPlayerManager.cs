@@ -1,5 +1,4 @@
 using Blazored.LocalStorage;
-using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Logging;
 using Quran.Application.Shared.Common.Interfaces;
 using Quran.Application.Shared.Common.ModelsDTO;

@@ -1,13 +1,10 @@
 using Blazored.LocalStorage;
-using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using quranRCL.Shared.Commun.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http.Json;
-using System.Text.Json;
 using System.Threading.Tasks;
 
 namespace quranRCL.Shared.Classes
