@@ -63,8 +63,7 @@ namespace quranRCL.Shared.AudioPlayer
         {
             // Takes the timing at the index in the first cached part for the reciter; mushafId is
             // not used, and with no cached part or no timing at the index this gives null.
-            var x = PartsAudioDataList.Where(x => x.Value.RecitorId == recitorId).Select(x => x.Value.AyaAudioDTOList.ElementAtOrDefault(index)).FirstOrDefault();
-            return x;
+            return PartsAudioDataList.Where(x => x.Value.RecitorId == recitorId).Select(x => x.Value.AyaAudioDTOList.ElementAtOrDefault(index)).FirstOrDefault();
         }
 
         public async Task<IAyaAudioDTO> GetAudioFileDataByPartNumAndRecitor(int mushafId, int recitorId,int ayaId, int partNum)
@@ -98,32 +97,32 @@ namespace quranRCL.Shared.AudioPlayer
 
         public async Task<IAyaAudioDTO> getAyaAudioDTO(int mushafId, int recitorId, int ayaId)
         {
-            int selectedindex = getFileIndexForAyaById(recitorId, ayaId);
-            if (selectedindex < 0) return null;
+            int fileIndex = getFileIndexForAyaById(recitorId, ayaId);
+            if (fileIndex < 0) return null;
             // First tries any cached part of this reciter that already holds the verse, avoiding a
             // fetch.
-            var z = PartsAudioDataList.Where(x =>  x.Value.RecitorId == recitorId && x.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId ).FirstOrDefault() != null).FirstOrDefault();
-            if ( z.Key == null)
+            var cachedPart = PartsAudioDataList.Where(x =>  x.Value.RecitorId == recitorId && x.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId ).FirstOrDefault() != null).FirstOrDefault();
+            if ( cachedPart.Key == null)
             {
                 // Part number is derived from the file index: index 0 gives part 1, index 2 gives
                 // part 9.
-                await GetAudioFileDataByPartNumAndRecitor(mushafId, recitorId, ayaId, ( selectedindex * 4) + 1 );
+                await GetAudioFileDataByPartNumAndRecitor(mushafId, recitorId, ayaId, ( fileIndex * 4) + 1 );
                 // Searches again among this reciter's cached parts, now with the part just fetched.
-                z = PartsAudioDataList.Where(x => x.Value.RecitorId == recitorId && x.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault() != null).FirstOrDefault();
+                cachedPart = PartsAudioDataList.Where(x => x.Value.RecitorId == recitorId && x.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault() != null).FirstOrDefault();
             }
-            if (z.Key == null) return null;
-            return z.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault();
+            if (cachedPart.Key == null) return null;
+            return cachedPart.Value.AyaAudioDTOList.Where(z => z.AyaTxtId == ayaId).FirstOrDefault();
         }
 
         private int getFileIndexForAyaById(int recitorId, int ayaId)
         {
             // Picks the last audio file whose first verse is at or before ayaId; needs
             // GetRecitorData for this reciter beforehand; -1 when no file qualifies.
-            var selectedindex = RecitorsDataList[recitorId].AudioFileDTOList
+            var fileIndex = RecitorsDataList[recitorId].AudioFileDTOList
                 .Select((z, index) => new { aya = z, index }).
                 Where(z => z.aya.AyaTxtId <= ayaId).Select(r => r.index).DefaultIfEmpty(-1).Max();
-            logger.LogInformation($"getFileIndexForAyaById ayaId={ayaId} selectedindex={selectedindex}");
-            return selectedindex;
+            logger.LogInformation($"getFileIndexForAyaById ayaId={ayaId} selectedindex={fileIndex}");
+            return fileIndex;
         }
     }
 }
