@@ -19,7 +19,7 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
     private IAyaAudioDTO? selectedAyaAudio;
     private DotNetObjectReference<QuranAudioPlayer>? dotNetQuranPlayerHelper;
     private int whenReadyTimePosition;
-    private int whenReadyayaTimeEnd;
+    private int whenReadyAyaTimeEnd;
     private int whenReadyAyaId;
     [Inject]
     private IAudioPlayer AudioPlayer { get; set; } = default!;
@@ -222,7 +222,7 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
             // requested track.
             if (this.CurrentTrack == null || this.CurrentTrack.Id==index)
             {
-                await AudioPlayer.PlayAt(index, this.Playlist[index].File, whenReadyTimePosition, whenReadyayaTimeEnd, whenReadyAyaId);
+                await AudioPlayer.PlayAt(index, this.Playlist[index].File, whenReadyTimePosition, whenReadyAyaTimeEnd, whenReadyAyaId);
             }
         }
     }
@@ -253,17 +253,17 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
             Logger.LogInformation("audioplayer comp GetRecitorsList is charged recitors count " + RecitorsList.Count());
             foreach (var recitor in RecitorsList)
             {
-                var RecitorData = await AudioPlayerManager.GetRecitorData(recitor.RecitorId);
-                string RecitorDataSrc = AppState.IsWebApp?RecitorData.Src:AppState.DownloadsManager.DownloadPath;
+                var recitorData = await AudioPlayerManager.GetRecitorData(recitor.RecitorId);
+                string recitorDataSrc = AppState.IsWebApp?recitorData.Src:AppState.DownloadsManager.DownloadPath;
                 Logger.LogInformation("audioplayer comp GetRecitorData is charged for recitor id: " + recitor.RecitorId.ToString());
-                Logger.LogInformation("audioplayer RecitorDataSrc: " + RecitorDataSrc);
+                Logger.LogInformation("audioplayer RecitorDataSrc: " + recitorDataSrc);
                 // Ids continue across recitors, so every Id equals its position in Playlist and
                 // Playlist[id] works everywhere. With 10 files for the first recitor, the second
                 // recitor's files start at Id 10.
-                var audioBits = RecitorData.AudioFileDTOList
-                    .Select((z, index) => new PlaylistItem(index + Playlist.Count(), z.FileName, Path.Combine(RecitorDataSrc, z.FileName), RecitorData.Src + z.FileName, z.AyaTxtId, recitor.RecitorId))
+                var playlistItems = recitorData.AudioFileDTOList
+                    .Select((z, index) => new PlaylistItem(index + Playlist.Count(), z.FileName, Path.Combine(recitorDataSrc, z.FileName), recitorData.Src + z.FileName, z.AyaTxtId, recitor.RecitorId))
                     .ToList();
-                Playlist.AddRange(audioBits);
+                Playlist.AddRange(playlistItems);
                 Logger.LogInformation("loading Playlist count:" + Playlist.Count());
             }
             Logger.LogInformation("loading Playlist items count:" + Playlist.Count);
@@ -324,7 +324,7 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
             {
                 this.playWhenReady = true;
                 whenReadyTimePosition = (int)timePosition;
-                whenReadyayaTimeEnd = ayaTimeEnd;
+                whenReadyAyaTimeEnd = ayaTimeEnd;
                 whenReadyAyaId = ayaId;
             }
 
@@ -448,13 +448,13 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
     /// Looks up the aya timing for the current recitor, finds the file holding that aya, stops what
     /// is playing and starts at the aya's TimeStart.
     /// </summary>
-    private async void SkipToAyaAudioForWord(WordInfoDTO SelectedAyaWordToPlay)
+    private async void SkipToAyaAudioForWord(WordInfoDTO wordToPlay)
     {
         Logger.LogInformation("SkipToAyaAudioForWord started.");
-        selectedAyaAudio = await AudioPlayerManager.getAyaAudioDTO(AppState.MushafId, CurrentRecitorId, SelectedAyaWordToPlay.AyaTxtId);
+        selectedAyaAudio = await AudioPlayerManager.getAyaAudioDTO(AppState.MushafId, CurrentRecitorId, wordToPlay.AyaTxtId);
         if (selectedAyaAudio == null)
         {
-            Logger.LogInformation("SkipToAyaAudioForWord selectedAyaAudio not found for ayaid:" + SelectedAyaWordToPlay.AyaTxtId);
+            Logger.LogInformation("SkipToAyaAudioForWord selectedAyaAudio not found for ayaid:" + wordToPlay.AyaTxtId);
             return;
         }
         Logger.LogInformation("get AyaAudioForWord finished ayaAudioId:" + selectedAyaAudio.AyaAudioId);
@@ -462,20 +462,20 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
         // Picks the last file of the current recitor whose first aya is not after the target,
         // which is the file containing the target aya. It is a global Playlist Id, not an index
         // within the recitor.
-        var selectedindex = this.Playlist.Where(z => (z.RecitorId == this.CurrentRecitorId) && (z.AyaId <= SelectedAyaWordToPlay.AyaTxtId)).Max(z => z.Id);
-        if (selectedindex <= 0)
+        var trackIndex = this.Playlist.Where(z => (z.RecitorId == this.CurrentRecitorId) && (z.AyaId <= wordToPlay.AyaTxtId)).Max(z => z.Id);
+        if (trackIndex <= 0)
         {
-            selectedindex = 0;
+            trackIndex = 0;
         }
-        Logger.LogInformation("selectedindex:" + selectedindex);
+        Logger.LogInformation("selectedindex:" + trackIndex);
         var timePosition = (int)selectedAyaAudio.TimeStart;
         Logger.LogInformation("timePosition:" + timePosition);
-        this.CurrentPartNum = SelectedAyaWordToPlay.GlobalPartNum;
+        this.CurrentPartNum = wordToPlay.GlobalPartNum;
         if (CurrentTrack != null)
         {
             await AudioPlayer.StopMultiple(CurrentTrack.Id);
         }
-        this.SkipTo(selectedindex, (int)(selectedAyaAudio.TimeStart), (int)(selectedAyaAudio.TimeEnd), selectedAyaAudio.AyaTxtId);
+        this.SkipTo(trackIndex, (int)(selectedAyaAudio.TimeStart), (int)(selectedAyaAudio.TimeEnd), selectedAyaAudio.AyaTxtId);
     }
     public async void SkipTo(int index, int? timePosition, int ayaTimeEnd, int ayaId)
     {
@@ -542,10 +542,10 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
             // the current aya ends.
             var nextAyaData = await AudioPlayerManager.GetNextAyaData(AppState.MushafId, CurrentRecitorId, ayaAudio.AyaTxtId);
             var nextAyaId = nextAyaData.Item3;
-            var nextIntexId = this.Playlist.Where(z => (z.RecitorId == this.CurrentRecitorId) && (z.AyaId <= nextAyaId))//who contain the minimum ayaId>= to nextAyaId
+            var nextTrackIndex = this.Playlist.Where(z => (z.RecitorId == this.CurrentRecitorId) && (z.AyaId <= nextAyaId))//who contain the minimum ayaId>= to nextAyaId
                 .Max(z => z.Id);
-            Logger.LogInformation($"AudioPlayer NextAyaData for ayaid {ayaAudio.AyaTxtId} is ayaId:{nextAyaData.Item3} index:{nextIntexId} timeStart:{nextAyaData.Item1} timeEnd:{nextAyaData.Item2}");
-            this.AudioPlayer.setNextAyaData(nextIntexId, nextAyaData.Item1, nextAyaData.Item2, nextAyaData.Item3);
+            Logger.LogInformation($"AudioPlayer NextAyaData for ayaid {ayaAudio.AyaTxtId} is ayaId:{nextAyaData.Item3} index:{nextTrackIndex} timeStart:{nextAyaData.Item1} timeEnd:{nextAyaData.Item2}");
+            this.AudioPlayer.setNextAyaData(nextTrackIndex, nextAyaData.Item1, nextAyaData.Item2, nextAyaData.Item3);
         });
     }
     private async Task HandleOnPauseEvent()
