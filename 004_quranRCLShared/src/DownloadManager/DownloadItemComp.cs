@@ -41,12 +41,12 @@ namespace quranRCL.Shared.DownloadManager
             __builder.AddAttribute(1, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
             {
                 __builder2.OpenComponent<MudBlazor.MudItem>(2);
-                __builder2.AddComponentParameter(3, "xs", (object)(Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(12)));
+                __builder2.AddComponentParameter(3, "xs", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(12));
                 __builder2.AddAttribute(4, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
                 {
                     __builder3.OpenComponent<MudBlazor.MudPaper>(5);
-                    __builder3.AddComponentParameter(6, "Class", (string)("d-flex flex-row align-center flex-grow-1 gap-4"));
-                    __builder3.AddComponentParameter(7, "Elevation", (object)(Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(2)));
+                    __builder3.AddComponentParameter(6, "Class", "d-flex flex-row align-center flex-grow-1 gap-4");
+                    __builder3.AddComponentParameter(7, "Elevation", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(2));
                     __builder3.AddAttribute(8, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
                     {
                         // The start button stays visible until the file has downloaded, including
@@ -54,29 +54,29 @@ namespace quranRCL.Shared.DownloadManager
                         if (!downloaded)
                         {
                             __builder4.OpenComponent<MudBlazor.MudIconButton>(9);
-                            __builder4.AddComponentParameter(10, "Icon", (string)("<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M19 9h-4V3H9v6H5l7 7 7-7zm-8 2V5h2v6h1.17L12 13.17 9.83 11H11zm-6 7h14v2H5z\"/>"));
-                            __builder4.AddComponentParameter(11, "Class", (string)("DonwloadButtons-Start"));
-                            __builder4.AddComponentParameter(12, "onclick", (object)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Func<System.Threading.Tasks.Task>(startDownload))));
+                            __builder4.AddComponentParameter(10, "Icon", "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M19 9h-4V3H9v6H5l7 7 7-7zm-8 2V5h2v6h1.17L12 13.17 9.83 11H11zm-6 7h14v2H5z\"/>");
+                            __builder4.AddComponentParameter(11, "Class", "DonwloadButtons-Start");
+                            __builder4.AddComponentParameter(12, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Func<System.Threading.Tasks.Task>(startDownload)));
                             __builder4.CloseComponent();
                         }
 
                         if (downloading)
                         {
                             __builder4.OpenComponent<MudBlazor.MudIconButton>(13);
-                            __builder4.AddComponentParameter(14, "Icon", (string)("<path d=\"M0 0h24v24H0V0z\" fill=\"none\" opacity=\".87\"/><path d=\"M12 2C6.47 2 2 6.47 2 12s4.47 10 10 10 10-4.47 10-10S17.53 2 12 2zm0 18c-4.41 0-8-3.59-8-8s3.59-8 8-8 8 3.59 8 8-3.59 8-8 8zm3.59-13L12 10.59 8.41 7 7 8.41 10.59 12 7 15.59 8.41 17 12 13.41 15.59 17 17 15.59 13.41 12 17 8.41z\"/>"));
-                            __builder4.AddComponentParameter(15, "Class", (string)("DonwloadButtons-Cancel"));
-                            __builder4.AddComponentParameter(16, "onclick", (object)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action(cancelDownload))));
+                            __builder4.AddComponentParameter(14, "Icon", "<path d=\"M0 0h24v24H0V0z\" fill=\"none\" opacity=\".87\"/><path d=\"M12 2C6.47 2 2 6.47 2 12s4.47 10 10 10 10-4.47 10-10S17.53 2 12 2zm0 18c-4.41 0-8-3.59-8-8s3.59-8 8-8 8 3.59 8 8-3.59 8-8 8zm3.59-13L12 10.59 8.41 7 7 8.41 10.59 12 7 15.59 8.41 17 12 13.41 15.59 17 17 15.59 13.41 12 17 8.41z\"/>");
+                            __builder4.AddComponentParameter(15, "Class", "DonwloadButtons-Cancel");
+                            __builder4.AddComponentParameter(16, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action(cancelDownload)));
                             __builder4.CloseComponent();
                             __builder4.AddMarkupContent(17, "          \n                                    ");
                             __builder4.OpenComponent<MudBlazor.MudProgressCircular>(18);
-                            __builder4.AddComponentParameter(19, "Color", (object)(Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Info)));
-                            __builder4.AddComponentParameter(20, "Size", (object)(Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Size>(global::MudBlazor.Size.Small)));
-                            __builder4.AddComponentParameter(21, "Indeterminate", (object)(Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true)));
+                            __builder4.AddComponentParameter(19, "Color", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Info));
+                            __builder4.AddComponentParameter(20, "Size", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Size>(global::MudBlazor.Size.Small));
+                            __builder4.AddComponentParameter(21, "Indeterminate", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
                             __builder4.CloseComponent();
                         }
 
                         __builder4.OpenComponent<MudBlazor.MudText>(22);
-                        __builder4.AddComponentParameter(23, "Color", (object)(Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(msgColor)));
+                        __builder4.AddComponentParameter(23, "Color", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(msgColor));
                         __builder4.AddAttribute(24, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder5) =>
                         {
                             __builder5.AddContent(25, msgResult);
@@ -85,9 +85,9 @@ namespace quranRCL.Shared.DownloadManager
                         __builder4.CloseComponent();
                         __builder4.AddMarkupContent(26, "\n                            ");
                         __builder4.OpenComponent<MudBlazor.MudIconButton>(27);
-                        __builder4.AddComponentParameter(28, "Icon", (string)("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 6.41L17.59 5 12 10.59 6.41 5 5 6.41 10.59 12 5 17.59 6.41 19 12 13.41 17.59 19 19 17.59 13.41 12z\"/>"));
-                        __builder4.AddComponentParameter(29, "Class", (string)("DonwloadButtons-Start object-left "));
-                        __builder4.AddComponentParameter(30, "onclick", (object)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action(hideDownload))));
+                        __builder4.AddComponentParameter(28, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 6.41L17.59 5 12 10.59 6.41 5 5 6.41 10.59 12 5 17.59 6.41 19 12 13.41 17.59 19 19 17.59 13.41 12z\"/>");
+                        __builder4.AddComponentParameter(29, "Class", "DonwloadButtons-Start object-left ");
+                        __builder4.AddComponentParameter(30, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action(hideDownload)));
                         __builder4.CloseComponent();
                     }
                     ));

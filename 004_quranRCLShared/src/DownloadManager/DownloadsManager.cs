@@ -36,8 +36,8 @@ namespace quranRCL.Shared.DownloadManager
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
             __builder.OpenComponent<MudBlazor.MudPaper>(0);
-            __builder.AddComponentParameter(1, "Class", (string)("d-flex flex-row align-center flex-grow-1 gap-4"));
-            __builder.AddComponentParameter(2, "Elevation", (object)(Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(2)));
+            __builder.AddComponentParameter(1, "Class", "d-flex flex-row align-center flex-grow-1 gap-4");
+            __builder.AddComponentParameter(2, "Elevation", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(2));
             __builder.AddAttribute(3, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
             {
                 foreach (var item in DWQueue)
@@ -51,9 +51,9 @@ namespace quranRCL.Shared.DownloadManager
                         __builder2.AddAttribute(5, "class", item.CssClass);
 
                         __builder2.OpenComponent<quranRCL.Shared.DownloadManager.DownloadItemComp>(6);
-                        __builder2.AddComponentParameter(7, "Item", (object)(Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<quranRCL.Shared.DownloadManager.DownloadItem>(item)));
-                        __builder2.AddComponentParameter(8, "OnFileDownloadStateChanged", (object)(Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<DownloadEventArgs>>(
-                            Microsoft.AspNetCore.Components.EventCallback.Factory.Create<quranRCL.Shared.DownloadManager.DownloadEventArgs>(this, new Action<DownloadEventArgs>(OnFileDownloadStateChanged)))));
+                        __builder2.AddComponentParameter(7, "Item", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<quranRCL.Shared.DownloadManager.DownloadItem>(item));
+                        __builder2.AddComponentParameter(8, "OnFileDownloadStateChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<DownloadEventArgs>>(
+                            Microsoft.AspNetCore.Components.EventCallback.Factory.Create<quranRCL.Shared.DownloadManager.DownloadEventArgs>(this, new Action<DownloadEventArgs>(OnFileDownloadStateChanged))));
                         __builder2.CloseComponent();
                         __builder2.CloseElement();
                     }
