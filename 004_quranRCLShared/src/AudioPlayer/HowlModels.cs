@@ -60,8 +60,7 @@ namespace quranRCL.Shared.AudioPlayer
 
         public override void Write(Utf8JsonWriter writer, HowlStateEnum value, JsonSerializerOptions options)
         {
-            var s = HowlStateHelper.ToString(value);
-            writer.WriteStringValue(s);
+            writer.WriteStringValue(HowlStateHelper.ToString(value));
         }
     }
 }

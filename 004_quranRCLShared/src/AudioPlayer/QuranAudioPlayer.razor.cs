@@ -146,12 +146,11 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
             if (_currentRecitorId != value)
             {
                 _currentRecitorId = value;
-                var t1 = new Task(async () =>
+                new Task(async () =>
                 {
                     
                     UsersSettingsManager.SetCurrentRecitorIdForCustom(value);
-                });
-                t1.Start();
+                }).Start();
                 
             }
         }
@@ -661,8 +660,7 @@ public class QuranAudioPlayer : ComponentBase, IDisposable
         var leftOffset = browserWidth * 0.05;
         var adjustedX = x - leftOffset;
         var volumeBarWidth = (90 * browserWidth) / 100;
-        var result = Math.Min(1, Math.Max(0, adjustedX / volumeBarWidth));
-        return result;
+        return Math.Min(1, Math.Max(0, adjustedX / volumeBarWidth));
     }
 
 }
