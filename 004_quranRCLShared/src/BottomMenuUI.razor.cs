@@ -1,13 +1,10 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using System.Web;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
-using System.Reflection.Metadata;
 using quranRCL.Shared.Models;
 using quranRCL.Shared.Enum;
 using Microsoft.Extensions.Logging;
-using System.Text.Json;
 using quranRCL.Components;
 using Microsoft.JSInterop;
 

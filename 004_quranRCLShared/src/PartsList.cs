@@ -9,9 +9,7 @@ using Quran.Application.Shared.Common.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection.Emit;
 using System.Threading.Tasks;
-using static MudBlazor.Colors;
 
 namespace quranRCL.Shared
 {

@@ -13,8 +13,6 @@ using Quran.Application.Shared.Common.ModelsDTO;
 using Quran.Domain.Utilities;
 using quranRCL.Shared.DownloadManager;
 using Quran.Domain.Commun.Extensions;
-using static MudBlazor.Colors;
-using static MudBlazor.CategoryTypes.Slider;
 using MudBlazor.Utilities;
 
 namespace quranRCL.Shared

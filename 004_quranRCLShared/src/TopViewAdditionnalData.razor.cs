@@ -1,4 +1,3 @@
-using Models = quranRCL.Shared.Models;
 using Microsoft.AspNetCore.Components;
 
 namespace quranRCL.Shared;
