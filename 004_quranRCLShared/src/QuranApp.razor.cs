@@ -208,7 +208,6 @@ namespace quranRCL.Shared
         /// <param name="pageNum"></param>
         public void GotoElementAtPageNum(int pageNum, string elementToGetPositionFocus, string elementToGetNewClass = "", string classToApply = "")
         {
-            int pageNumVal = pageNum;
             itemsCount = UsersSettingsManager.GetQuranPagesCountToDisplay();
             // Example with itemsCount 10 and pagesCount 604, so half is 5. Page 3 gives start 1
             // and end 10, which loads pages 1–9. Page 600 gives start 595 and end 605, which loads
@@ -219,28 +218,28 @@ namespace quranRCL.Shared
 
             // Near the start the window is pinned to page 1. The target then sits before the
             // middle of the window.
-            if (pageNumVal - HalfpagesToAddBeforAndAfterPageNum <= 0)
+            if (pageNum - HalfpagesToAddBeforAndAfterPageNum <= 0)
             {
                 startVal = 1;
                 endVal = HalfpagesToAddBeforAndAfterPageNum * 2;
             }
-            else  if (pageNumVal + HalfpagesToAddBeforAndAfterPageNum > pagesCount)
+            else  if (pageNum + HalfpagesToAddBeforAndAfterPageNum > pagesCount)
             {
                 startVal = (pagesCount + 1) - (HalfpagesToAddBeforAndAfterPageNum * 2);
                 endVal = pagesCount + 1;
             }
             else
             {
-                startVal = pageNumVal - HalfpagesToAddBeforAndAfterPageNum + 1;
-                endVal = pageNumVal + HalfpagesToAddBeforAndAfterPageNum;
+                startVal = pageNum - HalfpagesToAddBeforAndAfterPageNum + 1;
+                endVal = pageNum + HalfpagesToAddBeforAndAfterPageNum;
             }
 
             // The target page is always first in the list so it renders first and the highlight
             // class can be applied to it. The loop below skips it to avoid adding it twice.
-            pagesList.Add(pageNumVal); // prendre en charge la class CSS
+            pagesList.Add(pageNum); // prendre en charge la class CSS
             for (int i = startVal; i < endVal; i++)
             {
-                if(i != pageNumVal)
+                if(i != pageNum)
                 {
                     pagesList.Add(i);
                 }
@@ -815,7 +814,6 @@ namespace quranRCL.Shared
 
         public void ColorsEventHandler(quranRCL.Shared.Models.ColorPickerMenuEventArgs eventArgs)
         {
-            var args = eventArgs.args;
             _colorValue = eventArgs.color;
             bGColorPickerValueChanged(new MudColor(_colorValue));
         }
@@ -825,10 +823,7 @@ namespace quranRCL.Shared
         /// </summary>
         public void EventHandler(quranRCL.Shared.Models.ButtonMenuEventArgs eventArgs)
         {
-            string action = eventArgs.action;
-            var args = eventArgs.args;
-            
-            switch (action)
+            switch (eventArgs.action)
             {
                 case "menu_sowar_list.click":
                     _QuranDataModalUI.ToggleCanvas();
@@ -859,7 +854,7 @@ namespace quranRCL.Shared
                     }
                     break;
                 case "menu_help.click":
-                    Logger.LogInformation("menu_help.click"); ;
+                    Logger.LogInformation("menu_help.click");
                     _HelpMenu.OpenDrawerFunc(Anchor.Right);
                     JS.InvokeVoidAsync("BL_hideBottomMenu");
                     break;
