@@ -303,11 +303,11 @@ namespace quranRCL.Shared
             Logger.LogInformation($"GetIAyaDTOs for search. params mushafFont:{mushafFont}  exactWord:{exactWord} searchTxt:{txt}");
             if (mushafFont)
             {
-                var da = await this.QuranDALService.GetAyatsByWordsContent(AppState.Mushaf.MushafId, txt);
-                Logger.LogInformation("GetIAyaDTOs with quran font finished." + da.Count().ToString());
+                var ayat = await this.QuranDALService.GetAyatsByWordsContent(AppState.Mushaf.MushafId, txt);
+                Logger.LogInformation("GetIAyaDTOs with quran font finished." + ayat.Count().ToString());
                 // Script-font results carry no plain text, so AyaTxt is left blank and ranking and
                 // highlighting work on AyaContent.
-                return da.Select<IAyaDTO, IAyaSearchResultDTO>(z => new AyaSearchResultDTO()
+                return ayat.Select<IAyaDTO, IAyaSearchResultDTO>(z => new AyaSearchResultDTO()
                 {
                     AyaId = z.AyaId,
                     AyaNum = z.AyaNum,
@@ -320,9 +320,9 @@ namespace quranRCL.Shared
             }
             // The exact-word flag goes to the service in this mode, unlike the script-font call
             // above.
-            var d = await this.QuranDALService.GetAyatsByWordsText(AppState.Mushaf.MushafId, txt, exactWord);
-            Logger.LogInformation("GetIAyaDTOs normal text finished." + d.Count().ToString());
-            return d.ToList();
+            var results = await this.QuranDALService.GetAyatsByWordsText(AppState.Mushaf.MushafId, txt, exactWord);
+            Logger.LogInformation("GetIAyaDTOs normal text finished." + results.Count().ToString());
+            return results.ToList();
         }
         async void ValueChanged(string searchTermTxt)
         {
@@ -360,8 +360,8 @@ namespace quranRCL.Shared
             {
                 Logger.LogInformation("IAyaDTOsSearch start.");
                 StateHasChanged();
-                var da = await GetIAyaDTOs(searchTermTxt);
-                var sorted = await orderByKeyWords(da, searchTermTxt);
+                var results = await GetIAyaDTOs(searchTermTxt);
+                var sorted = await orderByKeyWords(results, searchTermTxt);
                 // A newer search started meanwhile; its results and flag are the ones shown.
                 if (searchKey != _lastSearchTerm)
                     return;
@@ -481,7 +481,7 @@ namespace quranRCL.Shared
         {
             var listKeyWords = keyWords.Replace("  ", " ").Trim().Split(' ').Distinct().ToList();
             var listRes = new List<IAyaSearchResultDTO>();
-            foreach (var i in list)
+            foreach (var aya in list)
             {
                 int elMatch = 0;
                 bool exactMatch = true;
@@ -492,7 +492,7 @@ namespace quranRCL.Shared
                         // The script-font service call takes no exact-word flag, so whole-word
                         // filtering for that mode happens here: an aya is kept only when every key
                         // appears as a space-delimited word in AyaContent, as in the ranking below.
-                        if (!(" " + i.AyaContent + " ").Contains(" " + key + " "))
+                        if (!(" " + aya.AyaContent + " ").Contains(" " + key + " "))
                         {
                             exactMatch = false;
                         }
@@ -502,13 +502,13 @@ namespace quranRCL.Shared
                     // occurs anywhere, so a whole-word hit is worth 2 and a partial hit 1.
                     // Example: with keys "a b", where "a" is a whole word and "b" only part of
                     // one, Order is 3.
-                    if ((" " + (this.mushafFont ? i.AyaContent : i.AyaTxt) + " ").Contains(" " + key + " ")) { elMatch++; }
-                    if ((this.mushafFont ? i.AyaContent : i.AyaTxt).Contains(key)) { elMatch++; }
+                    if ((" " + (this.mushafFont ? aya.AyaContent : aya.AyaTxt) + " ").Contains(" " + key + " ")) { elMatch++; }
+                    if ((this.mushafFont ? aya.AyaContent : aya.AyaTxt).Contains(key)) { elMatch++; }
                 }
                 // Order is written onto the result object itself, and the sort below puts the
                 // highest first, breaking ties by ascending AyaId.
-                i.Order = elMatch;
-                if (this.exactWord && this.mushafFont && exactMatch) { listRes.Add(i); }
+                aya.Order = elMatch;
+                if (this.exactWord && this.mushafFont && exactMatch) { listRes.Add(aya); }
             }
 
             if (this.exactWord && this.mushafFont)
