@@ -243,7 +243,7 @@ namespace quranRCL.Shared
             set
             {
                 searchTxt = value;
-                searchResult = Search1(searchTxt, searchResultList);
+                searchResult = Filter(searchTxt, searchResultList);
             }
         }
         private IEnumerable<Mark> searchResult;
@@ -254,7 +254,7 @@ namespace quranRCL.Shared
         /// case-insensitive substring match on Title, evaluated lazily. For example, "ba" matches
         /// "Baqara".
         /// </summary>
-        private IEnumerable<Mark> Search1(string value, List<Mark> inputList)
+        private IEnumerable<Mark> Filter(string value, List<Mark> inputList)
         {
             if (string.IsNullOrEmpty(value))
                 return inputList;
@@ -278,7 +278,7 @@ namespace quranRCL.Shared
             // The list is reread from the manager instead of being edited locally, so the dialog
             // always shows what the manager holds after a change.
             searchResultList = MarksManager.GetMarks();
-            searchResult = Search1(searchTxt, searchResultList);
+            searchResult = Filter(searchTxt, searchResultList);
             marks = searchResultList;
             return marks;
         }

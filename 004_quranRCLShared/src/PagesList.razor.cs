@@ -26,14 +26,14 @@ namespace quranRCL.Shared
             set
             {
                 searchTxt = value;
-                searchResult= Search1(searchTxt, searchResultList);
+                searchResult= Filter(searchTxt, searchResultList);
             }
         }
         /// <summary>
         /// Filters the caption strings, so a typed number matches any page whose caption contains
         /// it as a substring, e.g. "2" matches pages 2, 12 and 20. The match is case-sensitive.
         /// </summary>
-        private IEnumerable<string> Search1(string value, List<string> inputList)
+        private IEnumerable<string> Filter(string value, List<string> inputList)
         {
 
             // if text field is empty, show complete list

@@ -33,7 +33,7 @@ namespace quranRCL.Shared
             set
             { 
                 searchTxt = value;
-                searchResult = Search1(searchTxt, searchResultList);
+                searchResult = Filter(searchTxt, searchResultList);
             }
         }
         
@@ -43,7 +43,7 @@ namespace quranRCL.Shared
         /// A sura matches if the typed text is part of its decorated title or of its number,
         /// ignoring case. For example, "1" matches suras 1, 10 and 100.
         /// </summary>
-        private IEnumerable<ISuraDTO> Search1(string value, List<ISuraDTO> inputList)
+        private IEnumerable<ISuraDTO> Filter(string value, List<ISuraDTO> inputList)
         {
 
             // if text field is empty, show complete list
