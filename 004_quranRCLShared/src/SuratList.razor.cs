@@ -7,6 +7,7 @@ using quranRCL.Shared.Commun.Interfaces;
 using quranRCL.Shared.Enum;
 using Quran.Application.Shared.Common.Interfaces;
 using Quran.Application.Shared.Common.ModelsDTO;
+using Quran.Domain.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,9 +70,9 @@ namespace quranRCL.Shared
             
             Logger.LogInformation("SuratList is charged surat count "+ SuratItems.Count().ToString());
             // Builds new SuraDTO copies, leaving SuratItems untouched, so the search also matches
-            // the added prefix and the Meccan/Medinan label. A SuraType of 0 shows "مكية"; any
+            // the added prefix and the Meccan/Medinan label. A SuraType of Makiya shows "مكية"; any
             // other value shows "مدنية".
-            searchResultList = SuratItems.Select(x=>(ISuraDTO) new SuraDTO() { SuraTitle="سورة   "+x.SuraTitle+"   "+((int)x.SuraType==0?" - مكية - ":" - مدنية - ")+" " ,
+            searchResultList = SuratItems.Select(x=>(ISuraDTO) new SuraDTO() { SuraTitle="سورة   "+x.SuraTitle+"   "+(x.SuraType==SuraTypeEnum.Makiya?" - مكية - ":" - مدنية - ")+" " ,
                 PageNum=x.PageNum,SuraType=x.SuraType,SuraNum=x.SuraNum,SuraInfoTxt=x.SuraInfoTxt,SuraId=x.SuraId,AyatCount=x.AyatCount,})
                 .ToList();
             searchResult = searchResultList;
