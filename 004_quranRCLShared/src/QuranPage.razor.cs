@@ -97,9 +97,7 @@ namespace quranRCL.Shared
 
             // The raw service markup is formatted by browser script for this page number before it
             // replaces the placeholder.
-            string wordsHtmlContent =  await JS.InvokeAsync<string>("BL_getWordsFromApiHtmlPage", wordsHtmlContentPage, pageNum);
-
-            this.wordsHtmlContent = wordsHtmlContent;
+            this.wordsHtmlContent = await JS.InvokeAsync<string>("BL_getWordsFromApiHtmlPage", wordsHtmlContentPage, pageNum);
             _hasContent = true;
             StateHasChanged();
 
