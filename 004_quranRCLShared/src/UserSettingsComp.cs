@@ -24,18 +24,18 @@ namespace quranRCL.Shared
         }
         public async Task UpdateUserStyle()
         {
-            var c = UsersSettingsManager.GetCurrent();
+            var settings = UsersSettingsManager.GetCurrent();
             // The font size is set in both modes; only the colours depend on dark mode.
-            JS.InvokeVoidAsync("BL_setCssGlobalVariable", "--quran-font-size", c.QuranTheme.QuranFontSize);
-            if (c.IsDarkMode)
+            JS.InvokeVoidAsync("BL_setCssGlobalVariable", "--quran-font-size", settings.QuranTheme.QuranFontSize);
+            if (settings.IsDarkMode)
             {
-                JS.InvokeVoidAsync("BL_setCssGlobalVariable", "--quran-font-color", c.QuranTheme.QuranFontNightColor);
-                JS.InvokeVoidAsync("BL_setCssGlobalVariable", "--quran-bg-color", c.QuranTheme.QuranBgNightColor);
+                JS.InvokeVoidAsync("BL_setCssGlobalVariable", "--quran-font-color", settings.QuranTheme.QuranFontNightColor);
+                JS.InvokeVoidAsync("BL_setCssGlobalVariable", "--quran-bg-color", settings.QuranTheme.QuranBgNightColor);
             }
             else
             {
-                JS.InvokeVoidAsync("BL_setCssGlobalVariable", "--quran-bg-color", c.QuranTheme.QuranBgColor);
-                JS.InvokeVoidAsync("BL_setCssGlobalVariable", "--quran-font-color", c.QuranTheme.QuranFontColor);
+                JS.InvokeVoidAsync("BL_setCssGlobalVariable", "--quran-bg-color", settings.QuranTheme.QuranBgColor);
+                JS.InvokeVoidAsync("BL_setCssGlobalVariable", "--quran-font-color", settings.QuranTheme.QuranFontColor);
             }
         }
     }
