@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using quranRCL.Shared;
 using QuranMauiApp.Shared;
-using System.Reflection;
 
 namespace QuranMauiApp
 {

@@ -1,13 +1,9 @@
-using Quran.Application.Shared;
 using quranRCL.Shared;
 using quranRCL.Shared.AudioPlayer;
-using QuranMauiApp.Shared;
 using QuranMauiApp.Shared.AudioPlayer;
-using System.Timers;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Maui.Core.Primitives;
 using CommunityToolkit.Mvvm.Messaging;
-using Timer = System.Timers.Timer;
 using quranRCL;
 namespace QuranMauiApp
 {

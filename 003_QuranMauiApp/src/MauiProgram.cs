@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Configuration;
 using CommunityToolkit.Maui;
 using MetroLog.MicrosoftExtensions;
-using MetroLog;
 using Blazored.LocalStorage;
 using Quran.Application.Shared.Common.Interfaces;
 using quranRCL.Shared.AudioPlayer;
@@ -10,11 +9,9 @@ using quranRCL.Shared.Managers;
 using QuranMauiApp.Commun.Classes;
 using QuranMauiApp.Data;
 using QuranMauiApp.Services;
-using quranRCL.Shared;
 using QuranMauiApp.Shared;
 using QuranMauiApp.Shared.AudioPlayer;
 using MudBlazor.Services;
-using quranRCL;
 
 namespace QuranMauiApp;
 

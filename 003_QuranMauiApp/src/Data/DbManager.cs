@@ -1,6 +1,5 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
-using Quran.Application.Shared.Common.ModelsDTO;
 using QuranMauiApp.Commun.Classes;
 using QuranMauiApp.Models;
 using SQLite;

@@ -2,8 +2,6 @@ using Quran.Application.Shared.Common.Interfaces;
 using Quran.Application.Shared.Common.Models;
 using Quran.Application.Shared.Common.ModelsDTO;
 using QuranMauiApp.Data.Repositories;
-using System.Collections.Generic;
-using static System.Collections.Specialized.BitVector32;
 
 namespace QuranMauiApp.Data
 {

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Quran.Application.Shared.Common.Interfaces;
-using quranRCL;
 using quranRCL.Shared;
 
 namespace QuranMauiApp.Pages

@@ -1,7 +1,5 @@
-using Microsoft.AspNetCore.Components.Forms;
 using Quran.Application.Shared.Common.Interfaces;
 using Quran.Application.Shared.Common.ModelsDTO;
-using Quran.Domain.Utilities;
 using QuranMauiApp.Models;
 
 namespace QuranMauiApp.Data.Repositories

@@ -1,7 +1,5 @@
-using Quran.Application.Shared.Common.Interfaces;
 using Quran.Application.Shared.Common.Models;
 using Quran.Application.Shared.Common.ModelsDTO;
-using Quran.Domain;
 using Quran.Domain.Commun.Extensions;
 using Quran.Domain.Entities;
 using Quran.Domain.Utilities;

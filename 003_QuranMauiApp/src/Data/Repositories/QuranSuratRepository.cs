@@ -1,6 +1,4 @@
-using Microsoft.Extensions.Configuration;
 using Quran.Application.Shared.Common.Interfaces;
-using Quran.Application.Shared.Common.ModelsDTO;
 using Quran.Domain.Utilities;
 using SQLite;
 

@@ -1,10 +1,8 @@
-using Microsoft.Extensions.Configuration;
 using Quran.Application.Shared.Common.Interfaces;
 using Quran.Application.Shared.Common.ModelsDTO;
 using Quran.Domain.Commun.Extensions;
 using Quran.Domain.Utilities;
 using QuranMauiApp.Models;
-using SQLite;
 
 namespace QuranMauiApp.Data.Repositories;
 	public class QuranWordRepository

@@ -1,7 +1,5 @@
-using System.Net.Http.Headers;
 using CommunityToolkit.Maui.Core;
 using Microsoft.Extensions.Logging;
-using Microsoft.Maui.Storage;
 
 namespace QuranMauiApp.Shared.DownloadManager;
 
