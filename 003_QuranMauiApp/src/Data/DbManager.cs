@@ -53,26 +53,26 @@ namespace QuranMauiApp.Data
 
         public void SetLocalDatabase()
         {
-            var MauiAppSettings = configuration.GetRequiredSection("MauiAppSettings").Get<MauiAppSettings>();
+            var mauiAppSettings = configuration.GetRequiredSection("MauiAppSettings").Get<MauiAppSettings>();
 
-            currentDBVersion = MauiAppSettings.CurrentDBVersion;
+            currentDBVersion = mauiAppSettings.CurrentDBVersion;
 
             Assembly assembly = typeof(App).GetTypeInfo().Assembly;
-            const string filename = "QuranMauiApp.Data.app.db";
+            const string resourceName = "QuranMauiApp.Data.app.db";
             // The resource name is the default namespace plus folder plus file name; if it does
             // not match, the stream is null and the copy below fails.
-            using (Stream input = assembly.GetManifestResourceStream(filename))
+            using (Stream input = assembly.GetManifestResourceStream(resourceName))
             {
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    var saveDbVersion = appSettings.GetValueOf("CurrentDBVersion");
+                    var savedDbVersion = appSettings.GetValueOf("CurrentDBVersion");
                     logger.LogInformation("DbPath: " + DbPath + " ");
                     // A missing stored version and any differing version both trigger a full
                     // replacement, so a downgrade also overwrites the local file.
-                    if (saveDbVersion == "" || saveDbVersion != currentDBVersion)
+                    if (savedDbVersion == "" || savedDbVersion != currentDBVersion)
                     {
                         logger.LogInformation("New db version is detected " + currentDBVersion);
-                        logger.LogInformation("Upgrade db from " + saveDbVersion + " to " + currentDBVersion);
+                        logger.LogInformation("Upgrade db from " + savedDbVersion + " to " + currentDBVersion);
                         // Delete for updating
                         if (File.Exists(DbPath))
                         {

@@ -21,7 +21,7 @@ namespace QuranMauiApp.Data.Repositories
             var mushafDTO = dbManager.Database.Table<MushafDTOdb>().Where(z => z.MushafId == mushafId).FirstOrDefault();
             // The page count is the number of distinct pages holding words of this mushaf, not a
             // stored total.
-            int PagesCount = dbManager.Database.Table<WordDTOdb>().Where(z => z.MushafId == mushafId).Select(z=> z.PageQuranPageID).Distinct().Count();
+            int pagesCount = dbManager.Database.Table<WordDTOdb>().Where(z => z.MushafId == mushafId).Select(z=> z.PageQuranPageID).Distinct().Count();
             // An unknown mushafId leaves mushafDTO null, so this throws NullReferenceException.
             return new MushafDTO()
             {
@@ -33,7 +33,7 @@ namespace QuranMauiApp.Data.Repositories
                 Name = mushafDTO.Name,
                 Riwaya = mushafDTO.Riwaya,
                 Numbering = mushafDTO.Numbering,
-                PagesCount =PagesCount,
+                PagesCount =pagesCount,
             };
         }
           

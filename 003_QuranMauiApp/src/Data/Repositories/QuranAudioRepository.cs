@@ -23,8 +23,8 @@ namespace QuranMauiApp.Data.Repositories
         {
             // Part markers are stored encrypted, so the part number is encrypted the same way to
             // compare stored values directly.
-            var WordType = 3;
-            var AdditionalContent = partNum.ToString().StringEncrypt(); 
+            var wordType = (int)Quran.Domain.Enums.WordTypeEnum.Part;
+            var encryptedPartNum = partNum.ToString().StringEncrypt(); 
             var sql = @"
             SELECT t.AyaAudioId,
                 t.AyaTxtId,
@@ -63,7 +63,7 @@ namespace QuranMauiApp.Data.Repositories
             ";
             // mushafId is bound twice: once for the marker lookup and once for the page join;
             // recitorId too, since recitors may give their files the same titles.
-            var model = dbManager.Database.Query<AyaAudioDTO>(sql, WordType, AdditionalContent, mushafId, recitorId, recitorId, mushafId).ToList();
+            var model = dbManager.Database.Query<AyaAudioDTO>(sql, wordType, encryptedPartNum, mushafId, recitorId, recitorId, mushafId).ToList();
             return new AudioFileDataDTO() 
             { 
                 PartNum= partNum,

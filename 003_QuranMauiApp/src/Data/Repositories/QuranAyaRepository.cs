@@ -21,7 +21,7 @@ namespace QuranMauiApp.Data.Repositories
             // columns; a worked value depends on IntEncrypt.
             int ayaNum = ayaDTO.AyaNum.IntEncrypt();
             int suraNum = ayaDTO.SuraNum.IntEncrypt();
-            var wordType = 0;
+            var wordType = (int)Quran.Domain.Enums.WordTypeEnum.Word;
 
             var sql = "SELECT Words.WordId, Ayas.AyaNum, Ayas.AyaId, Ayas.SuraNum, QuranPages.PageNum FROM Words " +
                 " JOIN Ayas ON Words.AyaId= Ayas.AyaId " +
@@ -30,10 +30,10 @@ namespace QuranMauiApp.Data.Repositories
 
             // First throws when the verse is not found in this mushaf; the passed DTO is filled in
             // and returned.
-            var AyaDTOModel= dbManager.Database.Query<AyaDTO>(sql, mushafId, ayaNum, suraNum, wordType).First();
-            ayaDTO.AyaId = AyaDTOModel.AyaId;
-            ayaDTO.WordId = AyaDTOModel.WordId;
-            ayaDTO.PageNum = AyaDTOModel.PageNum;
+            var ayaDTOModel= dbManager.Database.Query<AyaDTO>(sql, mushafId, ayaNum, suraNum, wordType).First();
+            ayaDTO.AyaId = ayaDTOModel.AyaId;
+            ayaDTO.WordId = ayaDTOModel.WordId;
+            ayaDTO.PageNum = ayaDTOModel.PageNum;
             return ayaDTO;
 
         }

@@ -22,7 +22,7 @@ public class QuranPartRepository
 	{
         // Parameter order must match the placeholders: mushafId for the preview subquery, then the
         // LIMIT, then mushafId for the outer filter.
-        List<Quran.Application.Shared.Common.ModelsDTO.PartDTO> partDefiniions =
+        List<Quran.Application.Shared.Common.ModelsDTO.PartDTO> partDefinitions =
             dbManager.Database.Query<Quran.Application.Shared.Common.ModelsDTO.PartDTO>(
                     $"SELECT WordId, ContentTxt, AdditionalContent,  q.PageNum ,(SELECT GROUP_CONCAT(newContentTxt,' ') FROM (SELECT d.ContentTxt as newContentTxt from Words as d WHERE d.WordId > b.WordId and d.WordType=0 and d.MushafId=? LIMIT ? )) as WordsPreview,'' as PartTitle ,'' as PartShortNum, '' as HizbNum FROM Words b JOIN QuranPages q on b.PageQuranPageID=q.QuranPageID where b.WordType=3 and b.MushafId=?;",
                     mushafId,wordsCount,mushafId)
@@ -45,17 +45,17 @@ public class QuranPartRepository
             PartTitle = "",
             PartShortNum = 0,
             HizbNum = 1 });
-        foreach (IPartDTO x in partDefiniions)
+        foreach (IPartDTO partDefinition in partDefinitions)
         {
             // AdditionalContent holds an encrypted global part number that must decrypt to an
             // integer, otherwise int.Parse throws; it is decrypted before being overwritten at the
             // end of the loop.
-            x.PartShortNum = int.Parse(CryptExtenstions.StringDecrypt(x.AdditionalContent)).GetTomonNumFromGlobalPartsNumber();
-            x.HizbNum = int.Parse(CryptExtenstions.StringDecrypt(x.AdditionalContent)).GetHizbNumFromGlobalPartsNumber();
-            x.WordsPreview = CryptExtenstions.StringDecrypt(x.WordsPreview);
+            partDefinition.PartShortNum = int.Parse(CryptExtenstions.StringDecrypt(partDefinition.AdditionalContent)).GetTomonNumFromGlobalPartsNumber();
+            partDefinition.HizbNum = int.Parse(CryptExtenstions.StringDecrypt(partDefinition.AdditionalContent)).GetHizbNumFromGlobalPartsNumber();
+            partDefinition.WordsPreview = CryptExtenstions.StringDecrypt(partDefinition.WordsPreview);
             // Replaced last, because the two lines above still read the encrypted value.
-            x.AdditionalContent = CryptExtenstions.StringDecrypt(x.AdditionalContent);
-            parts.Add(x);
+            partDefinition.AdditionalContent = CryptExtenstions.StringDecrypt(partDefinition.AdditionalContent);
+            parts.Add(partDefinition);
         }
 
         return parts;

@@ -31,10 +31,10 @@ namespace QuranMauiApp.Data.Repositories;
 			// If several bookmarks share a WordID, the first match supplies the title and date.
 			foreach (MarkDTO markDTO in wordsMarks)
 			{
-				var q = marksList.Where(z => z.WordID == markDTO.WordID).FirstOrDefault();
-				markDTO.Title = q.Title;
-				markDTO.MarkId = q.MarkId;
-				markDTO.DateUpdate = q.DateUpdate;
+				var mark = marksList.Where(z => z.WordID == markDTO.WordID).FirstOrDefault();
+				markDTO.Title = mark.Title;
+				markDTO.MarkId = mark.MarkId;
+				markDTO.DateUpdate = mark.DateUpdate;
 			}
 
 			return wordsMarks;
@@ -45,7 +45,7 @@ namespace QuranMauiApp.Data.Repositories;
 		{
             // The nearest part marker at or before the word gives its part; there is none before
             // the first marker.
-            WordDTOdb partRaws =
+            WordDTOdb partMarker =
                 dbManager.Database.Query<WordDTOdb>(
                         $"SELECT * FROM Words z where ( z.MushafId = {mushafId} AND z.WordId <= {wordId} AND z.WordType = 3) ORDER BY z.WordId DESC LIMIT 1;")
                     .FirstOrDefault();
@@ -57,10 +57,10 @@ namespace QuranMauiApp.Data.Repositories;
             addInfoDTO.WordId = wordId;
             addInfoDTO.SuratTitle = suraDTO.Title;
             // As in the part list, AdditionalContent holds the encrypted global part number.
-            if (partRaws != null)
+            if (partMarker != null)
             {
-                addInfoDTO.PartShortNum = int.Parse(partRaws.AdditionalContent.StringDecrypt()).GetTomonNumFromGlobalPartsNumber();
-                addInfoDTO.HizbNum = int.Parse(partRaws.AdditionalContent.StringDecrypt()).GetHizbNumFromGlobalPartsNumber();
+                addInfoDTO.PartShortNum = int.Parse(partMarker.AdditionalContent.StringDecrypt()).GetTomonNumFromGlobalPartsNumber();
+                addInfoDTO.HizbNum = int.Parse(partMarker.AdditionalContent.StringDecrypt()).GetHizbNumFromGlobalPartsNumber();
             }else if (suraDTO.SuraNum == 1 || suraDTO.SuraNum == 2)
             {
                 addInfoDTO.PartShortNum = 0;
@@ -99,24 +99,24 @@ namespace QuranMauiApp.Data.Repositories;
             var wordsEncrypted = wordsContentInput.Trim().Replace("  ", " ").StringEncrypt();
             var simpleSpace = @"(\s+.*\s+|\s+)";
             var anyWordRegex = @".*\s+.*";
-            var wordsListPatern = "";
+            var wordsListPattern = "";
 
             if (exactWord)
             {
                 // Exact mode needs whitespace around each word, e.g. "a b" becomes
                 // (\s+.*\s+|\s+)(a)(\s+.*\s+|\s+)(b)(\s+.*\s+|\s+).
-                wordsListPatern = simpleSpace + "(" + System.Text.RegularExpressions.Regex.Escape(wordsContentInput.Replace("  ", " ").Trim()).Replace(@"\ ",")" + simpleSpace + "(") + ")" + simpleSpace;
+                wordsListPattern = simpleSpace + "(" + System.Text.RegularExpressions.Regex.Escape(wordsContentInput.Replace("  ", " ").Trim()).Replace(@"\ ",")" + simpleSpace + "(") + ")" + simpleSpace;
             } else
             {
                 // Loose mode needs only the words in order, with whitespace somewhere between
                 // them.
-                wordsListPatern = "(" + System.Text.RegularExpressions.Regex.Escape(wordsContentInput.Replace("  ", " ").Trim()).Replace(@"\ ", ")" + anyWordRegex + "(") + ")";
+                wordsListPattern = "(" + System.Text.RegularExpressions.Regex.Escape(wordsContentInput.Replace("  ", " ").Trim()).Replace(@"\ ", ")" + anyWordRegex + "(") + ")";
             }
             
 
             // 'ù' in the encrypted input becomes a LIKE wildcard; GROUP_CONCAT below joins with
             // the same character.
-            var encryptedWordsFoSqlLikeExp = "%" + wordsEncrypted.Trim().Replace('ù', '%') + "%";
+            var encryptedWordsForSqlLike = "%" + wordsEncrypted.Trim().Replace('ù', '%') + "%";
 
             var WORD = (int)Quran.Domain.Enums.WordTypeEnum.Word;
 
@@ -125,9 +125,9 @@ namespace QuranMauiApp.Data.Repositories;
 
 			var final_sql = $"\n                SELECT \n                    atr.ContentTxt as AyaTxt,\n                    a.AyaId,\n                    a.AyaNum,\n                    qp.PageNum,\n                    min(w.WordId) as WordId,\n                    GROUP_CONCAT(w.ContentTxt, 'ù') as AyaContent,\n                    sb.Title as SuraTitle\n                FROM Ayas as a\n                    JOIN (\n                        SELECT *\n                        FROM AyaTxt AS a\n                        WHERE a.ContentTxt like  ? \n                    ) as atr on a.AyaTxtId = atr.AyaTxtId\n                    JOIN (SELECT * FROM words WHERE (words.WordType={WORD} OR words.WordType={FIRSTWORD}) AND words.MushafId = ?)  as w on a.AyaId = w.AyaId\n                    Join QuranPages as qp on qp.QuranPageID = w.PageQuranPageID\n                    JOIN Suras as s on s.SuraId = a.SuraId\n\t\t\t\t\tJOIN SuraBases as sb on sb.SuraNum = s.SuraBaseSuraNum\n                \n                GROUP by a.AyaId;\n                \n                ";
 
-            var resutlAyat = dbManager.Database.Query<AyaSearchResultDTO>(final_sql, encryptedWordsFoSqlLikeExp, mushafId).ToList().Select(z => {
+            var resutlAyat = dbManager.Database.Query<AyaSearchResultDTO>(final_sql, encryptedWordsForSqlLike, mushafId).ToList().Select(z => {
                 return new AyaSearchResultDTO { AyaId = z.AyaId, AyaTxt = z.AyaTxt.StringDecrypt(), AyaContent = z.AyaContent.StringDecrypt(), AyaNum = z.AyaNum.IntDecrypt(), PageNum = z.PageNum, WordId = z.WordId ,SuraTitle = z.SuraTitle};
-            }).Cast<IAyaSearchResultDTO>().Where(aya => System.Text.RegularExpressions.Regex.IsMatch(@" " + aya.AyaTxt + @" ", wordsListPatern, System.Text.RegularExpressions.RegexOptions.IgnoreCase)).ToList(); ;
+            }).Cast<IAyaSearchResultDTO>().Where(aya => System.Text.RegularExpressions.Regex.IsMatch(@" " + aya.AyaTxt + @" ", wordsListPattern, System.Text.RegularExpressions.RegexOptions.IgnoreCase)).ToList(); ;
 
             return resutlAyat;
         }
