@@ -60,11 +60,10 @@ namespace QuranMauiApp.Data.Repositories
 
             var words = GetQuranPageWordsEntitiesByPageNum(pageNum, mushafId);
             // Get Quran page words contents as string array
-            var quranPage = new QuranPage
+            return new QuranPage
             {
                 Words = words
             }.getQuranPageWordsArrayContent(mushafId);
-            return quranPage;
         }
 
         public string GetQuranPageArrayContentByPageNum(int pageNum, int mushafId)

@@ -125,10 +125,8 @@ namespace QuranMauiApp.Data.Repositories;
 
 			var final_sql = $"\n                SELECT \n                    atr.ContentTxt as AyaTxt,\n                    a.AyaId,\n                    a.AyaNum,\n                    qp.PageNum,\n                    min(w.WordId) as WordId,\n                    GROUP_CONCAT(w.ContentTxt, 'ù') as AyaContent,\n                    sb.Title as SuraTitle\n                FROM Ayas as a\n                    JOIN (\n                        SELECT *\n                        FROM AyaTxt AS a\n                        WHERE a.ContentTxt like  ? \n                    ) as atr on a.AyaTxtId = atr.AyaTxtId\n                    JOIN (SELECT * FROM words WHERE (words.WordType={WORD} OR words.WordType={FIRSTWORD}) AND words.MushafId = ?)  as w on a.AyaId = w.AyaId\n                    Join QuranPages as qp on qp.QuranPageID = w.PageQuranPageID\n                    JOIN Suras as s on s.SuraId = a.SuraId\n\t\t\t\t\tJOIN SuraBases as sb on sb.SuraNum = s.SuraBaseSuraNum\n                \n                GROUP by a.AyaId;\n                \n                ";
 
-            var resutlAyat = dbManager.Database.Query<AyaSearchResultDTO>(final_sql, encryptedWordsForSqlLike, mushafId).ToList().Select(z => {
+            return dbManager.Database.Query<AyaSearchResultDTO>(final_sql, encryptedWordsForSqlLike, mushafId).ToList().Select(z => {
                 return new AyaSearchResultDTO { AyaId = z.AyaId, AyaTxt = z.AyaTxt.StringDecrypt(), AyaContent = z.AyaContent.StringDecrypt(), AyaNum = z.AyaNum.IntDecrypt(), PageNum = z.PageNum, WordId = z.WordId ,SuraTitle = z.SuraTitle};
-            }).Cast<IAyaSearchResultDTO>().Where(aya => System.Text.RegularExpressions.Regex.IsMatch(@" " + aya.AyaTxt + @" ", wordsListPattern, System.Text.RegularExpressions.RegexOptions.IgnoreCase)).ToList(); ;
-
-            return resutlAyat;
+            }).Cast<IAyaSearchResultDTO>().Where(aya => System.Text.RegularExpressions.Regex.IsMatch(@" " + aya.AyaTxt + @" ", wordsListPattern, System.Text.RegularExpressions.RegexOptions.IgnoreCase)).ToList();
         }
     }
