@@ -145,14 +145,6 @@ namespace QuranMauiApp
                         needChange = true;
                     }
                 }
-                if (mediaElement is not null)
-                {
-                    if (mediaElement.Volume != value)
-                    {
-                        mediaElement.Volume = value;
-                        needChange = true;
-                    }
-                }
                 if (needChange)
                     OnPropertyChanged(nameof(Volume));
             }
