@@ -363,7 +363,7 @@ namespace QuranMauiApp
                                 {
                                     requestSeekPosition = e.AyaTimeStart;
                                     seekToRequest = true;
-                                    mediaElement.Source = (MediaSource)e.Src;
+                                    mediaElement.Source = e.Src;
                                 }
                                 else
                                 {
