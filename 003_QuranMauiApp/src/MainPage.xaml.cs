@@ -1,10 +1,7 @@
-using quranRCL.Shared;
 using quranRCL.Shared.AudioPlayer;
 using QuranMauiApp.Shared.AudioPlayer;
-using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Maui.Core.Primitives;
 using CommunityToolkit.Mvvm.Messaging;
-using quranRCL;
 namespace QuranMauiApp
 {
     public partial class MainPage : ContentPage

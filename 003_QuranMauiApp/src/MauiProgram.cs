@@ -9,7 +9,6 @@ using quranRCL.Shared.Managers;
 using QuranMauiApp.Commun.Classes;
 using QuranMauiApp.Data;
 using QuranMauiApp.Services;
-using QuranMauiApp.Shared;
 using QuranMauiApp.Shared.AudioPlayer;
 using MudBlazor.Services;
 

@@ -1,7 +1,6 @@
 using Quran.Application.Shared.Common.Interfaces;
 using Quran.Application.Shared.Common.ModelsDTO;
 using Quran.Domain.Utilities;
-using System.Linq;
 
 namespace QuranMauiApp.Data.Repositories
 {

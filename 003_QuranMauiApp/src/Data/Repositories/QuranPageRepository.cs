@@ -1,4 +1,3 @@
-using Quran.Application.Shared.Common.Models;
 using Quran.Application.Shared.Common.ModelsDTO;
 using Quran.Domain.Commun.Extensions;
 using Quran.Domain.Entities;

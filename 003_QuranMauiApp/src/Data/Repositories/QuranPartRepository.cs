@@ -1,5 +1,4 @@
 using Quran.Application.Shared.Common.Interfaces;
-using Quran.Application.Shared.Common.ModelsDTO;
 using Quran.Domain.Commun.Extensions;
 using Quran.Domain.Utilities;
 using QuranMauiApp.Models;

@@ -1,6 +1,4 @@
 using Quran.Application.Shared.Common.Interfaces;
-using Quran.Domain.Utilities;
-using SQLite;
 
 namespace QuranMauiApp.Data.Repositories;
 	public class QuranSuratRepository
