@@ -1,14 +1,7 @@
-using Quran.Application.Shared;
-using quranRCL.Shared;
 using quranRCL.Shared.AudioPlayer;
-using QuranMauiApp.Shared;
 using QuranMauiApp.Shared.AudioPlayer;
-using System.Timers;
-using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Maui.Core.Primitives;
 using CommunityToolkit.Mvvm.Messaging;
-using Timer = System.Timers.Timer;
-using quranRCL;
 namespace QuranMauiApp
 {
     public partial class MainPage : ContentPage
@@ -141,14 +134,6 @@ namespace QuranMauiApp
             set
             {
                 bool needChange = false;
-                if (mediaElement is not null)
-                {
-                    if (mediaElement.Volume != value)
-                    {
-                        mediaElement.Volume = value;
-                        needChange = true;
-                    }
-                }
                 if (mediaElement is not null)
                 {
                     if (mediaElement.Volume != value)
@@ -375,7 +360,7 @@ namespace QuranMauiApp
                                 {
                                     requestSeekPosition = e.AyaTimeStart;
                                     seekToRequest = true;
-                                    mediaElement.Source = (MediaSource)e.Src;
+                                    mediaElement.Source = e.Src;
                                 }
                                 else
                                 {

@@ -1,7 +1,4 @@
-using Quran.Application.Shared.Common.Interfaces;
-using Quran.Application.Shared.Common.Models;
 using Quran.Application.Shared.Common.ModelsDTO;
-using Quran.Domain;
 using Quran.Domain.Commun.Extensions;
 using Quran.Domain.Entities;
 using Quran.Domain.Utilities;
@@ -62,11 +59,10 @@ namespace QuranMauiApp.Data.Repositories
 
             var words = GetQuranPageWordsEntitiesByPageNum(pageNum, mushafId);
             // Get Quran page words contents as string array
-            var quranPage = new QuranPage
+            return new QuranPage
             {
                 Words = words
             }.getQuranPageWordsArrayContent(mushafId);
-            return quranPage;
         }
 
         public string GetQuranPageArrayContentByPageNum(int pageNum, int mushafId)
