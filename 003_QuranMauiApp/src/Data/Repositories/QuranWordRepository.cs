@@ -83,9 +83,9 @@ namespace QuranMauiApp.Data.Repositories;
                 : new object[] { "%" + encryptedWords + "%" };
 			// A single word is matched as a substring through LIKE; a list of words must match
 			// exactly with IN.
-			var sqlMatchRegeex = isWordsList ? "IN (" + string.Join(",", sqlArgs.Select(_ => "?")) + ")" : "like ?";
+			var sqlMatchClause = isWordsList ? "IN (" + string.Join(",", sqlArgs.Select(_ => "?")) + ")" : "like ?";
             
-            string sql  = $"SELECT  s.ayaid,ayas.AyaNum ,  GROUP_CONCAT(s.contenttxt,' ') AS AyaContent ,surabases.title AS suratitle  , q.pagenum, s.WordId from (SELECT  * FROM words AS w WHERE (w.wordtype=0 or w.wordtype=1 ) AND w.MushafId=? AND w.AyaId IN (SELECT  AyaId FROM Words WHERE  MushafId={mushafId} AND ContentTxt {sqlMatchRegeex} AND WordType=0)) AS s JOIN quranpages AS q on s.PageQuranPageID=q.QuranPageID JOIN ayas on ayas.ayaid=s.ayaid JOIN Suras on Suras.SuraId=ayas.SuraId Join SuraBases on Suras.SuraBaseSuraNum=SuraBases.SuraNum  GROUP BY s.AyaId;";
+            string sql  = $"SELECT  s.ayaid,ayas.AyaNum ,  GROUP_CONCAT(s.contenttxt,' ') AS AyaContent ,surabases.title AS suratitle  , q.pagenum, s.WordId from (SELECT  * FROM words AS w WHERE (w.wordtype=0 or w.wordtype=1 ) AND w.MushafId=? AND w.AyaId IN (SELECT  AyaId FROM Words WHERE  MushafId={mushafId} AND ContentTxt {sqlMatchClause} AND WordType=0)) AS s JOIN quranpages AS q on s.PageQuranPageID=q.QuranPageID JOIN ayas on ayas.ayaid=s.ayaid JOIN Suras on Suras.SuraId=ayas.SuraId Join SuraBases on Suras.SuraBaseSuraNum=SuraBases.SuraNum  GROUP BY s.AyaId;";
 
 			return dbManager.Database.Query<AyaDTO>(sql, sqlArgs.Prepend(mushafId).ToArray()).Select(z => {
 				return new AyaDTO { AyaId = z.AyaId, AyaContent = z.AyaContent.StringDecrypt(), AyaNum = z.AyaNum.IntDecrypt(), PageNum = z.PageNum,WordId = z.WordId,SuraTitle=z.SuraTitle };
@@ -120,10 +120,10 @@ namespace QuranMauiApp.Data.Repositories;
 
             var WORD = (int)Quran.Domain.Enums.WordTypeEnum.Word;
 
-			var FIRSTWORD = (int)Quran.Domain.Enums.WordTypeEnum.AyaNum;
+			var AYANUM = (int)Quran.Domain.Enums.WordTypeEnum.AyaNum;
 			
 
-			var final_sql = $"\n                SELECT \n                    atr.ContentTxt as AyaTxt,\n                    a.AyaId,\n                    a.AyaNum,\n                    qp.PageNum,\n                    min(w.WordId) as WordId,\n                    GROUP_CONCAT(w.ContentTxt, 'ù') as AyaContent,\n                    sb.Title as SuraTitle\n                FROM Ayas as a\n                    JOIN (\n                        SELECT *\n                        FROM AyaTxt AS a\n                        WHERE a.ContentTxt like  ? \n                    ) as atr on a.AyaTxtId = atr.AyaTxtId\n                    JOIN (SELECT * FROM words WHERE (words.WordType={WORD} OR words.WordType={FIRSTWORD}) AND words.MushafId = ?)  as w on a.AyaId = w.AyaId\n                    Join QuranPages as qp on qp.QuranPageID = w.PageQuranPageID\n                    JOIN Suras as s on s.SuraId = a.SuraId\n\t\t\t\t\tJOIN SuraBases as sb on sb.SuraNum = s.SuraBaseSuraNum\n                \n                GROUP by a.AyaId;\n                \n                ";
+			var final_sql = $"\n                SELECT \n                    atr.ContentTxt as AyaTxt,\n                    a.AyaId,\n                    a.AyaNum,\n                    qp.PageNum,\n                    min(w.WordId) as WordId,\n                    GROUP_CONCAT(w.ContentTxt, 'ù') as AyaContent,\n                    sb.Title as SuraTitle\n                FROM Ayas as a\n                    JOIN (\n                        SELECT *\n                        FROM AyaTxt AS a\n                        WHERE a.ContentTxt like  ? \n                    ) as atr on a.AyaTxtId = atr.AyaTxtId\n                    JOIN (SELECT * FROM words WHERE (words.WordType={WORD} OR words.WordType={AYANUM}) AND words.MushafId = ?)  as w on a.AyaId = w.AyaId\n                    Join QuranPages as qp on qp.QuranPageID = w.PageQuranPageID\n                    JOIN Suras as s on s.SuraId = a.SuraId\n\t\t\t\t\tJOIN SuraBases as sb on sb.SuraNum = s.SuraBaseSuraNum\n                \n                GROUP by a.AyaId;\n                \n                ";
 
             return dbManager.Database.Query<AyaSearchResultDTO>(final_sql, encryptedWordsForSqlLike, mushafId).ToList().Select(z => {
                 return new AyaSearchResultDTO { AyaId = z.AyaId, AyaTxt = z.AyaTxt.StringDecrypt(), AyaContent = z.AyaContent.StringDecrypt(), AyaNum = z.AyaNum.IntDecrypt(), PageNum = z.PageNum, WordId = z.WordId ,SuraTitle = z.SuraTitle};
